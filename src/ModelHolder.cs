@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Common.Audio;
 using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Utils.Events;
-using UnicornPet.Model.HighOrCheese;
 using UnicornPet.Model.ThreeInLine;
 using UnityEngine;
 using UnityEngine.UI;

@@ -40,7 +40,7 @@ namespace Assets.Scripts.Unicorn
 
         protected static T[] GetAllInstances<T>() where T : ScriptableObject
         {
-            return null;
+            return Utils.Repository.GetAll<T>();
         }
 
         /// <summary>

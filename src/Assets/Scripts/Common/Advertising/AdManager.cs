@@ -110,6 +110,7 @@ namespace Assets.Scripts.Common.Advertising
         private void LoadInterstitialAd()
         {
             _interstitialAd = new InterstitialAd(_advertisementId);
+            _interstitialAd.OnAdLoaded += OnInterstitialLoaded;
             _interstitialAd.OnAdFailedToLoad += OnInterstitialFailedLoad;
             _interstitialAd.OnAdClosed += OnInterstitialClosed;
 

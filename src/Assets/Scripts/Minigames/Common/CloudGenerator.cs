@@ -1,4 +1,3 @@
-using Assets.Scripts.Minigames.Common.Utils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -38,7 +38,7 @@ namespace Assets.Scripts.Minigames.FruitCatcher
         private void Update()
         {
             if (!EventSystem.current.IsPointerOverUIObject())
-                HandleTouch(TouchUtil.TouchProxy.GetTouches());
+                HandleTouch(Utils.TouchUtil.TouchProxy.GetTouches());
         }
 
         /// <summary>

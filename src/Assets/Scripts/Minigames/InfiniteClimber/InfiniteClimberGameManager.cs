@@ -1,4 +1,3 @@
-using Assets.Scripts.Models;
 using Assets.Scripts.Minigames.Common;
 using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Utils;

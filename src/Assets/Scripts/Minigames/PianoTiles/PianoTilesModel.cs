@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Models;
 using Assets.Scripts.Utils.Events;
 using Assets.Scripts.Utils.TouchUtil;
 using UnityEngine;

@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Minigames.InfiniteClimber
+{
+    /// <summary>
+    /// The side a jump was asked for.
+    /// </summary>
+    public enum Movement
+    {
+        Left,
+        Right
+    }
+}

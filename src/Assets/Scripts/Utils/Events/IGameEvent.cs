@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Utils.Events
+{
+    /// <summary>
+    /// Marks an event asset that listeners can register with.
+    /// </summary>
+    public interface IGameEvent
+    {
+    }
+}

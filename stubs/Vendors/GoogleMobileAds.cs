@@ -1,0 +1,116 @@
+// Stand-in for the Google Mobile Ads plug-in (an ad service, not rebuilt): an ad loads at once and
+// raises its loaded event; showing a rewarded ad raises the reward, showing an interstitial raises
+// closed. A test's own call (FailLoads) makes loads fail. Not the vendor's code.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        /// <summary>Stand-in switch for tests: while true every load fails.</summary>
+        public static bool FailLoads { get; set; }
+
+        public static void Initialize(string appId) { }
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public Builder TagForChildDirectedTreatment(bool tag) => this;
+            public Builder AddTestDevice(string deviceId) => this;
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; } = "coins";
+        public double Amount { get; set; } = 1;
+    }
+
+    public class AdErrorEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class InterstitialAd
+    {
+        private bool _loaded;
+
+        public InterstitialAd(string adUnitId) { }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public bool IsLoaded() => _loaded;
+
+        public void LoadAd(AdRequest request)
+        {
+            _loaded = !MobileAds.FailLoads;
+            if (_loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+        }
+
+        public void Show()
+        {
+            if (!_loaded) return;
+            _loaded = false;
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy() => _loaded = false;
+    }
+
+    public class RewardedAd
+    {
+        private bool _loaded;
+
+        public RewardedAd(string adUnitId) { }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdErrorEventArgs> OnAdFailedToLoad;
+        public event EventHandler<AdErrorEventArgs> OnAdFailedToShow;
+        public event EventHandler<Reward> OnUserEarnedReward;
+
+        public bool IsLoaded() => _loaded;
+
+        public void LoadAd(AdRequest request)
+        {
+            _loaded = !MobileAds.FailLoads;
+            if (_loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            else OnAdFailedToLoad?.Invoke(this, new AdErrorEventArgs { Message = "No fill" });
+        }
+
+        public void Show()
+        {
+            if (!_loaded)
+            {
+                OnAdFailedToShow?.Invoke(this, new AdErrorEventArgs { Message = "Ad not ready" });
+                return;
+            }
+            _loaded = false;
+            OnUserEarnedReward?.Invoke(this, new Reward());
+        }
+    }
+}
+
+namespace GoogleMobileAds.Common.Mediation.UnityAds
+{
+    public interface IUnityAdsClient { }
+}
+
+namespace GoogleMobileAds.Base.Mediation.UnityAds
+{
+    /// <summary>The no-op client the factory returns off-device.</summary>
+    public class UnityAdsClient : Common.Mediation.UnityAds.IUnityAdsClient
+    {
+        public static UnityAdsClient Instance { get; } = new UnityAdsClient();
+    }
+}
