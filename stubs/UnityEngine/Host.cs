@@ -128,7 +128,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(InstanceMembers))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) yield return f;
                 }
             }
