@@ -62,6 +62,7 @@ namespace UnityEngine
             ActiveSceneName = "";
             Time.Reset();
             Input.Clear();
+            Physics2D.Reset();
             Application.systemLanguage = SystemLanguage.English;
         }
 

@@ -15,7 +15,16 @@ namespace UnityEngine
         private string _name;
         internal bool _destroyed;
 
-        public string name { get => _name ?? ""; set => _name = value; }
+        /// <summary>A component's name is its GameObject's, as in Unity.</summary>
+        public string name
+        {
+            get => this is Component c && c._gameObject != null ? c._gameObject.name : _name ?? "";
+            set
+            {
+                if (this is Component c && c._gameObject != null) c._gameObject.name = value;
+                else _name = value;
+            }
+        }
         public HideFlags hideFlags { get; set; }
 
         private static bool IsNull(Object o) => ReferenceEquals(o, null) || o._destroyed;

@@ -101,6 +101,12 @@ namespace UnityEngine
         private static readonly HashSet<(Collider2D, Collider2D)> _ignored = new HashSet<(Collider2D, Collider2D)>();
         private static HashSet<(Collider2D, Collider2D)> _touching = new HashSet<(Collider2D, Collider2D)>();
 
+        internal static void Reset()
+        {
+            _ignored.Clear();
+            _touching.Clear();
+        }
+
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2)
         {
             _ignored.Add((collider1, collider2));

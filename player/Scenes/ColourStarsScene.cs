@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using Assets.Scripts.Minigames.Common;
+using Assets.Scripts.Utils.Localization;
+using TMPro;
+using UnicornPet.Model.ThreeInLine;
+using UnityEngine;
+using static Player.Build;
+
+namespace Player.Scenes
+{
+    /// <summary>
+    /// The ColourStars scene (the ThreeInLine board): a 3x3 board of tiles, the next piece below
+    /// it, the score above, and the end panel. Tile names are Tile{x}{y}, y = 0 the top row.
+    /// </summary>
+    public static class ColourStarsScene
+    {
+        public const float TileSpacing = 1.6f;
+
+        public static readonly Color[] Colors =
+        {
+            Color.clear, Color.red, Color.blue, Color.green, Color.yellow,
+        };
+
+        public static Vector2 TilePosition(int x, int y) => new Vector2((x - 1) * TileSpacing, (1 - y) * TileSpacing + 0.5f);
+
+        private static GameLevel Level(int scoreRequired, int slots, int colors) =>
+            new GameLevel().Set("_scoreRequired", scoreRequired).Set("_slots", slots).Set("_colors", colors);
+
+        public static void Build(GameAssets assets)
+        {
+            Camera();
+            EventSystem();
+            Audio();
+
+            var model = Obj("Model").Add<ModelHolder>(m =>
+            {
+                m.Colors = Colors;
+                m.Set("_gameEndEvent", assets.MinigameEnd)
+                    .Set("_score", assets.ColourStarsScore)
+                    .Set("_pointMultiplier", 10)
+                    .Set("_bonusLimit", 3)
+                    .Set("_starline", assets.StarLine)
+                    .Set("_levels", new List<GameLevel> { Level(50, 1, 4), Level(150, 2, 4), Level(100000, 3, 5) });
+            });
+
+            Obj("Minigame").Add<MinigameController>(c => c
+                .Set("_startEvent", assets.MinigameStart)
+                .Set("_endEvent", assets.MinigameEnd)
+                .Set("_pauseEvent", assets.MinigamePause)
+                .Set("_resumeEvent", assets.MinigameResume));
+
+            var canvas = Obj("Canvas").Add<Canvas>().transform;
+            Text(UI("Score", canvas, 0, 3.8f, 3, 0.8f), "0").gameObject.Add<ScoreController>(s => s.Model = model.gameObject);
+
+            for (int y = 0; y < 3; y++)
+            {
+                for (int x = 0; x < 3; x++)
+                {
+                    var p = TilePosition(x, y);
+                    var tile = UI($"Tile{x}{y}", canvas, p.x, p.y, 1.5f, 1.5f);
+                    tile.tag = "ColourStarsTile";
+                    Image(tile, "tile");
+                    Obj("Sparkles", tile.transform).Add<ParticleSystem>();
+                    var controller = tile.Add<TileController>(t =>
+                    {
+                        t.TileX = x;
+                        t.TileY = y;
+                        t.Model = model.gameObject;
+                    });
+                    Rings(tile.transform, 1.3f, out controller.Outter, out controller.Inner, out controller.Center);
+                    Button(tile, controller.OnClick);
+                }
+            }
+
+            var next = UI("NextPiece", canvas, 0, -3.5f, 1.5f, 1.5f);
+            Image(next, "piece");
+            var nextController = next.Add<NextTileController>(n => n.Model = model.gameObject);
+            Rings(next.transform, 1.3f, out nextController.Outter, out nextController.Inner, out nextController.Center);
+            next.Add<Draggable>(d => d.Set("_model", model));
+
+            EndPanel(assets, assets.ColourStarsScore);
+        }
+
+        private static void Rings(Transform parent, float size, out UnityEngine.UI.Image outer, out UnityEngine.UI.Image inner, out UnityEngine.UI.Image center)
+        {
+            outer = Image(UI("Outer", parent, 0, 0, size, size), "ring-outer", false);
+            inner = Image(UI("Inner", parent, 0, 0, size * 0.66f, size * 0.66f), "ring-inner", false);
+            center = Image(UI("Center", parent, 0, 0, size * 0.33f, size * 0.33f), "ring-center", false);
+        }
+
+        /// <summary>The end panel every minigame shows: stars and title by tier, score and coins.</summary>
+        public static void EndPanel(GameAssets assets, Assets.Scripts.Minigames.Common.Score.MinigameScore score)
+        {
+            var panel = Obj("EndPanel");
+            panel.Add<Canvas>();
+            var content = UI("Content", panel.transform, 0, 0, 5, 8);
+            Image(content, "end-panel");
+            var title = UI("Title", content.transform, 0, 2.5f, 4, 1).Add<LocalizedTextMesh>(t => t.Set("_string", assets.TitleGameOver));
+            var scoreText = UI("FinalScore", content.transform, 0, 0.5f, 4, 1).Add<TextMeshProUGUI>();
+            var coinsText = UI("Coins", content.transform, 0, -0.5f, 4, 1).Add<TextMeshProUGUI>();
+            MinigameEndComponent.ScoreTier Tier(int n, LocalizedString titleString)
+            {
+                var star = UI($"Star{n}", content.transform, (n - 2) * 1.2f, 1.5f, 1, 1);
+                Image(star, "star");
+                var glow = UI("Glow", star.transform, 0, 0, 1.2f, 1.2f);
+                Image(glow, "star-glow", false);
+                return new MinigameEndComponent.ScoreTier { Title = titleString, Star = star, StarGlow = glow };
+            }
+            panel.Add<MinigameEndComponent>(e => e
+                .Set("_endEvent", assets.MinigameEnd)
+                .Set("_score", score)
+                .Set("_unicornStatus", assets.UnicornStatus)
+                .Set("_title", title)
+                .Set("_scoreText", scoreText)
+                .Set("_coinsText", coinsText)
+                .Set("_tierOne", Tier(1, assets.TitleTierOne))
+                .Set("_tierTwo", Tier(2, assets.TitleTierTwo))
+                .Set("_tierThree", Tier(3, assets.TitleTierThree)));
+        }
+    }
+}

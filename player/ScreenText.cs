@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Anima2D;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    /// <summary>
+    /// The stand-in for drawing: every active object as a line with its position and what it shows
+    /// (texts, slider values, sprites, colours, sounds, particles, animator state).
+    /// </summary>
+    public static class ScreenText
+    {
+        private static string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
+
+        private static readonly Dictionary<Color, string> ColorNames = new Dictionary<Color, string>
+        {
+            [Color.red] = "red", [Color.green] = "green", [Color.blue] = "blue", [Color.yellow] = "yellow",
+            [Color.black] = "black", [Color.clear] = "clear",
+        };
+
+        private static string Name(Color c) => ColorNames.TryGetValue(c, out var name) ? name : c.ToString();
+
+        /// <summary>Lines keyed by object path, for the whole screen or the named object's subtree.</summary>
+        public static Dictionary<string, string> Lines(string name = null)
+        {
+            var lines = new Dictionary<string, string>();
+            var roots = name == null ? Host.Roots() : Host.LiveComponents().OfType<Transform>().Where(t => t.gameObject.name == name && t.gameObject.activeInHierarchy).Select(t => t.gameObject);
+            foreach (var root in roots.ToList()) Collect(root.transform, Path(root.transform.parent), lines);
+            return lines;
+        }
+
+        private static string Path(Transform t) => t == null ? "" : Path(t.parent) + t.gameObject.name + "/";
+
+        private static void Collect(Transform t, string prefix, Dictionary<string, string> lines)
+        {
+            var go = t.gameObject;
+            if (!go.activeInHierarchy) return;
+            var path = prefix + go.name;
+            while (lines.ContainsKey(path)) path += "'";
+            var description = Describe(go);
+            if (description.Contains("  ")) lines[path] = description;
+            foreach (Transform child in t) Collect(child, path + "/", lines);
+        }
+
+        public static string Describe(GameObject go)
+        {
+            var p = go.transform.position;
+            var parts = new List<string> { $"@({F(p.x)}, {F(p.y)})" };
+            foreach (var c in go.GetComponents<Component>())
+            {
+                switch (c)
+                {
+                    case Text text:
+                        parts.Add($"text \"{text.text}\"");
+                        break;
+                    case TMP_Text tmp:
+                        parts.Add($"text \"{tmp.text}\"");
+                        break;
+                    case Slider slider:
+                        parts.Add($"slider {F(slider.value)}");
+                        break;
+                    case Image image:
+                        if (image.sprite) parts.Add($"sprite {image.sprite.name}");
+                        if (image.color != Color.white) parts.Add($"color {Name(image.color)}");
+                        break;
+                    case SpriteRenderer sr:
+                        if (sr.sprite) parts.Add($"sprite {sr.sprite.name}");
+                        if (sr.color != Color.white) parts.Add($"color {Name(sr.color)}");
+                        break;
+                    case SpriteMeshInstance mesh:
+                        parts.Add($"mesh color {Name(mesh.color)}");
+                        break;
+                    case Button _:
+                        parts.Add("[button]");
+                        break;
+                    case ParticleSystem ps:
+                        if (ps.Plays > 0 || ps.Emitted > 0) parts.Add($"particles played {ps.Plays} emitted {ps.Emitted}");
+                        break;
+                    case Animator animator:
+                        var state = animator.CurrentState == null ? "" : $"state {animator.CurrentState} ";
+                        var values = animator.parameters.Where(a => a.type != AnimatorControllerParameterType.Trigger)
+                            .Select(a => a.name + "=" + (a.type == AnimatorControllerParameterType.Bool ? animator.GetBool(a.name).ToString().ToLowerInvariant()
+                                : a.type == AnimatorControllerParameterType.Int ? animator.GetInteger(a.name).ToString() : F(animator.GetFloat(a.name))));
+                        var last = animator.Triggered.Count > 0 ? $" last trigger {animator.Triggered.Last()}" : "";
+                        parts.Add($"animator {state}{string.Join(" ", values)}{last}".TrimEnd());
+                        break;
+                    case AudioSource audio:
+                        if (audio.Played.Count > 0) parts.Add($"played {audio.Played.Count}, last {audio.Played.Last()}");
+                        break;
+                    case Camera _:
+                        parts.Add("camera");
+                        break;
+                }
+            }
+            return string.Join("  ", parts);
+        }
+    }
+}
