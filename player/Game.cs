@@ -11,7 +11,7 @@ namespace Player
     /// </summary>
     public static class Game
     {
-        public const string FirstScene = "ColourStars";
+        public const string FirstScene = "Home";
 
         public static GameAssets Assets { get; private set; }
 
@@ -27,6 +27,7 @@ namespace Player
             Application.dataPath = Application.persistentDataPath = Path.GetFullPath(dataDirectory ?? Path.Combine(Environment.CurrentDirectory, "data"));
             Application.systemLanguage = language;
             Assets = new GameAssets();
+            Host.Scenes["Home"] = () => HomeScene.Build(Assets);
             Host.Scenes["ColourStars"] = () => ColourStarsScene.Build(Assets);
             Host.LoadScene(scene);
             Host.Wait(1f);

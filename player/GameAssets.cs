@@ -2,6 +2,9 @@ using System.Collections.Generic;
 using Assets.Scripts.Common.Audio;
 using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Unicorn;
+using Assets.Scripts.Unicorn.Apparel;
+using Assets.Scripts.Unicorn.DataModel;
+using Anima2D;
 using Assets.Scripts.Utils.Events;
 using Assets.Scripts.Utils.Localization;
 using UnityEngine;
@@ -20,14 +23,23 @@ namespace Player
         public readonly GameEvent MinigameResume = Event("MinigameResume");
         public readonly GameEvent StatsChanged = Event("StatsChanged");
         public readonly GameEvent CoinsEarned = Event("CoinsEarned");
+        public readonly GameEvent LightOff = Event("LightOff");
+        public readonly GameEvent LightOn = Event("LightOn");
+        public readonly GameEvent RoomMoveEnd = Event("RoomMoveEnd");
 
         public readonly Language English = Host.Asset<Language>("English", l => l.Set("_description", "English").Set("_systemLanguage", SystemLanguage.English));
         public readonly Language Spanish = Host.Asset<Language>("Spanish", l => l.Set("_description", "Español").Set("_systemLanguage", SystemLanguage.Spanish));
         public readonly LanguageOptions LanguageOptions;
 
         public readonly LocalizedString TitleGameOver, TitleTierOne, TitleTierTwo, TitleTierThree;
+        public readonly LocalizedString Kitchen, Bathroom, Bedroom, Playroom, Quit;
 
         public readonly SoundEffectCommand StarLine = Sound("StarLine", "starline");
+        public readonly SoundEffectCommand ButtonClick = Sound("ButtonClick", "click");
+
+        public readonly UnicornApparel UnicornApparel = Host.Asset<UnicornApparel>("UnicornApparel");
+        public readonly Inventory Inventory = Host.Asset<Inventory>("Inventory");
+        public readonly UnicornDatabase Database;
 
         public readonly MinigameScore ColourStarsScore = Score("ColourStarsScore", 10, 50, 150, 300);
 
@@ -42,14 +54,22 @@ namespace Player
             TitleTierOne = Text("TitleTierOne", "Good!", "¡Bien!");
             TitleTierTwo = Text("TitleTierTwo", "Great!", "¡Genial!");
             TitleTierThree = Text("TitleTierThree", "Amazing!", "¡Increíble!");
+            Kitchen = Text("RoomKitchen", "Kitchen", "Cocina");
+            Bathroom = Text("RoomBathroom", "Bathroom", "Baño");
+            Bedroom = Text("RoomBedroom", "Bedroom", "Dormitorio");
+            Playroom = Text("RoomPlayroom", "Playroom", "Sala de juegos");
+            Quit = Text("LabelQuit", "Quit", "Salir");
 
+            Database = NewDatabase();
             UnicornStatus = Host.Asset<UnicornStatus>("UnicornStatus", s =>
             {
                 Stat(s.Stats.Food, 80, 100, 0.5f, 5);
-                Stat(s.Stats.Happiness, 80, 100, 0.5f, -10);
+                Stat(s.Stats.Happiness, 70, 100, 0.5f, -10);
                 Stat(s.Stats.Energy, 80, 100, 0.3f, 10);
                 Stat(s.SecondaryStats.Hygiene, 50, 100, 1f, 5);
                 Stat(s.SecondaryStats.Pat, 0, 100, 2f, 0);
+                s.SecondaryStats.Hygiene.Set("_fullStatBonus", Bonus(s, "HygieneBonus"));
+                s.SecondaryStats.Pat.Set("_fullStatBonus", Bonus(s, "PatBonus"));
                 s.Stats.Set("_onStatsChanged", StatsChanged);
                 s.Coins.OnCoinsEarned = CoinsEarned;
                 s.Set("_timeInSecondsToApplyRates", 5L)
@@ -58,8 +78,119 @@ namespace Player
             });
         }
 
+        /// <summary>Every consumable, apparel and colour, ids unique.</summary>
+        private static UnicornDatabase NewDatabase()
+        {
+            var white = Colour("color-white", Color.white);
+            var pink = Colour("color-pink", new Color(1f, 0.6f, 0.8f));
+            var purple = Colour("color-purple", new Color(0.6f, 0.3f, 0.9f));
+            var blue = Colour("color-blue", Color.blue);
+            var gold = Colour("color-gold", Color.yellow);
+            var hornColours = Palette("HornPalette", gold, white, pink);
+            var hairColours = Palette("HairPalette", pink, purple, blue);
+            var apparels = new Apparel[]
+            {
+                Unique<BodyColor>("body-white", 0, Color.white),
+                Unique<BodyColor>("body-pink", 50, new Color(1f, 0.6f, 0.8f)),
+                Unique<EyeColor>("eyes-blue", 0, Color.blue),
+                Unique<EyeColor>("eyes-green", 30, Color.green),
+                Colored<Horn>("horn-basic", 0, "Horn", hornColours, null),
+                Colored<Horn>("horn-spiral", 80, "SpiralHorn", hornColours, null),
+                Colored<Hairstyle>("hair-short", 0, "ShortHair", hairColours, null),
+                Colored<Hairstyle>("hair-long", 100, "LongHair", hairColours, hairColours),
+                Colored<TailApparel>("tail-fluffy", 0, "FluffyTail", hairColours, null),
+                Colored<Mark>("mark-star", 60, "StarMark", null, null),
+                Colored<Wings>("wings-feather", 150, "FeatherWings", hairColours, null),
+            };
+            var items = new[]
+            {
+                Food("apple", 5, 10, 2, 0),
+                Food("carrot", 5, 8, 1, 2),
+                Food("cake", 15, 20, 10, 0),
+                Food("juice", 10, 5, 5, 10),
+                Food("energy-potion", 30, 0, 0, 50),
+            };
+            return Host.Asset<UnicornDatabase>("UnicornDatabase", d => d
+                .Set("_apparels", apparels)
+                .Set("_apparelColors", new[] { white, pink, purple, blue, gold })
+                .Set("_items", items));
+        }
+
+        private static ApparelColor Colour(string id, Color main) =>
+            Host.Asset<ApparelColor>(id, c => c.Set("_id", id).Set("_main", main));
+
+        private static ApparelColorPalette Palette(string name, params ApparelColor[] colours) =>
+            Host.Asset<ApparelColorPalette>(name, p => p.Set("_colors", colours));
+
+        private static Apparel Unique<T>(string id, int price, Color color) where T : UniqueColorApparel =>
+            Host.Asset<T>(id, a => a.Set("_id", id).Set("_price", price).Set("_color", color).Set("_thumbnail", new Sprite(id)));
+
+        /// <summary>A part with its model: a prefab holding the EquippedApparel and its meshes.</summary>
+        private static Apparel Colored<T>(string id, int price, string model, ApparelColorPalette primary, ApparelColorPalette secondary) where T : ColoredApparel
+        {
+            var prefab = Host.Prefab(model);
+            var main = Build.Obj(model + "Main", prefab.transform).Add<SpriteMeshInstance>();
+            var second = Build.Obj(model + "Detail", prefab.transform).Add<SpriteMeshInstance>();
+            var equipped = prefab.Add<EquippedApparel>(e => e.Set("_mainMesh", new[] { main }).Set("_secondaryMesh", new[] { second }));
+            return Host.Asset<T>(id, a =>
+            {
+                a._primaryColorPalette = primary;
+                a._secondaryColorPalette = secondary;
+                a.Set("_id", id).Set("_price", price).Set("_model", equipped).Set("_thumbnail", new Sprite(id));
+            });
+        }
+
+        private static Consumable Food(string id, int price, float food, float happiness, float energy) =>
+            Host.Asset<Consumable>(id, c => c
+                .Set("_id", id)
+                .Set("_price", price)
+                .Set("_sprite", new Sprite(id))
+                .Set("_stats", new PrimaryStatsDifferential(food, happiness, energy)));
+
+        /// <summary>What a new player starts with: the DataModelPersister's model in the Home scene.</summary>
+        public static UnicornModel StartingModel() => new UnicornModel
+        {
+            food = 80,
+            happiness = 70,
+            energy = 80,
+            hygiene = 50,
+            pat = 0,
+            coins = 100,
+            items = new List<UnicornModelItem>
+            {
+                new UnicornModelItem { id = "apple", unlocked = true, quantity = 3 },
+                new UnicornModelItem { id = "carrot", unlocked = true, quantity = 2 },
+                new UnicornModelItem { id = "cake", unlocked = true, quantity = 1 },
+            },
+            apparels = new List<UnicornModelApparel>
+            {
+                new UnicornModelApparel { id = "body-white", unlocked = true, purchased = true },
+                new UnicornModelApparel { id = "eyes-blue", unlocked = true, purchased = true },
+                new UnicornModelApparel { id = "horn-basic", unlocked = true, purchased = true },
+                new UnicornModelApparel { id = "hair-short", unlocked = true, purchased = true },
+                new UnicornModelApparel { id = "tail-fluffy", unlocked = true, purchased = true },
+            },
+            equipment = new UnicornModelEquipment
+            {
+                bodyColor = new UnicornModelEquipmentSlot { id = "body-white" },
+                eyesColor = new UnicornModelEquipmentSlot { id = "eyes-blue" },
+                horn = new UnicornModelEquipmentSlot { id = "horn-basic", primaryColorId = "color-gold" },
+                hair = new UnicornModelEquipmentSlot { id = "hair-short", primaryColorId = "color-pink" },
+                tail = new UnicornModelEquipmentSlot { id = "tail-fluffy", primaryColorId = "color-pink" },
+                wings = new UnicornModelEquipmentSlot(),
+                mark = new UnicornModelEquipmentSlot(),
+            },
+        };
+
         private static void Stat(PetStat stat, float value, float max, float perMinute, float perMinigame) =>
             stat.Set("_value", value).Set("_max", max).Set("_differentialPerMinute", perMinute).Set("_differentialPerMinigame", perMinigame);
+
+        private static PetStatBonus Bonus(UnicornStatus status, string name) =>
+            Host.Asset<PetStatBonus>(name, b => b
+                .Set("_unicorn", status)
+                .Set("_statsEarned", new PrimaryStatsDifferential(0, 10, 0))
+                .Set("_coinsEarned", 5)
+                .Set("_cooldownInSeconds", 60L));
 
         private static GameEvent Event(string name) => Host.Asset<GameEvent>(name);
 

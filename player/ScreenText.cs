@@ -19,7 +19,7 @@ namespace Player
         private static readonly Dictionary<Color, string> ColorNames = new Dictionary<Color, string>
         {
             [Color.red] = "red", [Color.green] = "green", [Color.blue] = "blue", [Color.yellow] = "yellow",
-            [Color.black] = "black", [Color.clear] = "clear",
+            [Color.black] = "black", [Color.clear] = "clear", [Color.white] = "white",
         };
 
         private static string Name(Color c) => ColorNames.TryGetValue(c, out var name) ? name : c.ToString();
@@ -42,8 +42,18 @@ namespace Player
             var path = prefix + go.name;
             while (lines.ContainsKey(path)) path += "'";
             var description = Describe(go);
-            if (description.Contains("  ")) lines[path] = description;
+            if (description.Contains("  ") && OnScreen(go.transform.position)) lines[path] = description;
             foreach (Transform child in t) Collect(child, path + "/", lines);
+        }
+
+        /// <summary>Inside the main camera's view; without a camera everything counts.</summary>
+        private static bool OnScreen(Vector3 position)
+        {
+            var camera = Camera.main;
+            if (!camera) return true;
+            var min = camera.ViewportToWorldPoint(Vector3.zero);
+            var max = camera.ViewportToWorldPoint(Vector3.one);
+            return position.x >= min.x - 0.01f && position.x <= max.x + 0.01f && position.y >= min.y - 0.01f && position.y <= max.y + 0.01f;
         }
 
         public static string Describe(GameObject go)

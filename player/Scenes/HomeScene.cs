@@ -1,0 +1,195 @@
+using System.Collections.Generic;
+using Anima2D;
+using Assets.Scripts.Home;
+using Assets.Scripts.Unicorn;
+using Assets.Scripts.Unicorn.Apparel.Equipment;
+using Assets.Scripts.Utils.Events;
+using Assets.Scripts.Utils.Localization;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using static Player.Build;
+
+namespace Player.Scenes
+{
+    /// <summary>
+    /// The Home scene, the game's first: the managers that live across scenes, the status bars and
+    /// coins, the rooms (Kitchen, Bathroom, Bedroom, Playroom) with Back and Forward, the unicorn,
+    /// the night lamp in the bedroom, the action bar and the quit button. The canvas is laid out in
+    /// screen pixels (720 x 1280) and scaled into the camera's world units.
+    /// </summary>
+    public static class HomeScene
+    {
+        public const float RoomWidth = 720f;
+        public const int BedroomIndex = 2;
+
+        public static void Build(GameAssets assets)
+        {
+            var status = assets.UnicornStatus;
+            Obj("Managers").Add<UnicornGameManager>(m => m
+                .Set("_unicornStatus", status)
+                .Set("_unicornEquipment", assets.UnicornApparel)
+                .Set("_inventory", assets.Inventory)
+                .Set("_unicornDatabase", assets.Database)
+                .Set("_languageOptions", assets.LanguageOptions)
+                .Set("_dataModelPersister", new DataModelPersister().Set("_model", GameAssets.StartingModel())));
+
+            Camera();
+            EventSystem();
+            Audio();
+
+            var unicorn = Unicorn(assets);
+            var control = unicorn.GetComponent<UnicornAtHomeControl>();
+            var animations = unicorn.GetComponent<UnicornAnimationsController>();
+            var expression = unicorn.GetComponent<ExpressionPicker>();
+
+            var canvasObject = Obj("Canvas");
+            canvasObject.Add<Canvas>();
+            var canvas = canvasObject.transform;
+            canvas.localScale = new Vector3(1f / 128, 1f / 128, 1);
+
+            var rooms = UI("Rooms", canvas, 0, 0, RoomWidth, 1280);
+            var content = UI("RoomsContent", rooms.transform, 0, 0, RoomWidth, 1280);
+            var names = new[] { assets.Kitchen, assets.Bathroom, assets.Bedroom, assets.Playroom };
+            for (int i = 0; i < names.Length; i++)
+            {
+                var room = UI(names[i].name.Substring(4), content.transform, i * RoomWidth, 0, RoomWidth, 1280);
+                Image(room, "room-" + room.name.ToLowerInvariant(), false);
+                var title = UI("Title", room.transform, 0, 400, 400, 80);
+                Text(title, "");
+                title.Add<LocalizedTextUI>(t => t.Set("_string", names[i]));
+            }
+            var roomsComponent = rooms.Add<RoomsComponent>(r => r
+                .Set("_unicorn", status)
+                .Set("_moveEndEvent", assets.RoomMoveEnd)
+                .Set("_content", content.transform)
+                .Set("_startItem", content.transform.GetChild(0))
+                .Set("_bedroomIndex", BedroomIndex)
+                .Set("_animationDuration", 0.5f));
+            var lamp = UI("Lamp", content.transform.GetChild(BedroomIndex), 200, -150, 120, 160);
+            var nightLamp = lamp.Add<NightLampComponent>(n => n.Set("_unicorn", status).Set("_lightOffEvent", assets.LightOff).Set("_lightOnEvent", assets.LightOn));
+            SoundButton(assets, UI("Back", canvas, -300, 0, 100, 100), roomsComponent.OnBack);
+            SoundButton(assets, UI("Forward", canvas, 300, 0, 100, 100), roomsComponent.OnForward);
+            SoundButton(assets, lamp, nightLamp.ToggleSleep);
+
+            var bars = UI("StatusBar", canvas, 0, 560, 700, 60);
+            Slider Bar(string name, float x) => UI(name, bars.transform, x, 0, 200, 40).Add<Slider>();
+            var barsComponent = bars.Add<UnicornStatusBarComponent>(b => b
+                .Set("_unicornStatus", status)
+                .Set("_foodGauge", Bar("FoodBar", -240))
+                .Set("_energyGauge", Bar("EnergyBar", 0))
+                .Set("_hapinessGauge", Bar("HappinessBar", 240)));
+            var coins = UI("Coins", canvas, 280, 480, 120, 60);
+            Text(coins, "");
+            var coinsController = coins.Add<UnicornCoinsController>(c => c.Set("_status", status));
+
+            var quit = UI("Quit", canvas, -300, 480, 100, 60);
+            var quitLabel = UI("Label", quit.transform, 0, 0, 100, 60).Add<LocalizedTextMesh>(t => t.Set("_string", assets.Quit));
+            quitLabel.GetComponent<TextMeshProUGUI>().raycastTarget = false;
+            SoundButton(assets, quit, quit.Add<ApplicationQuit>().Quit);
+
+            var actionBar = UI("ActionBar", canvas, 0, -560, 720, 160);
+            var tabs = new[] { "Food", "Bath", "Bed", "Games" };
+            var panels = new GameObject[tabs.Length];
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                panels[i] = UI(tabs[i] + "Panel", actionBar.transform, 0, 140, 720, 120);
+                Image(panels[i], "panel-" + tabs[i].ToLowerInvariant(), false);
+            }
+            var bar = actionBar.Add<ActionBarController>(a => a.Set("Panels", panels).Set("StartIndex", 0));
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                var index = i;
+                SoundButton(assets, UI(tabs[i] + "Tab", actionBar.transform, -270 + 180 * i, 0, 160, 100), () => bar.ShowPanel(index));
+            }
+
+            Obj("StatusListener").Add<GameEventListener>(l => l.eventAndResponses = new List<EventAndResponse>
+            {
+                Response(assets.StatsChanged, barsComponent.UpdateStatus, expression.PickExpression),
+                Response(assets.CoinsEarned, coinsController.UpdateText),
+                Response(assets.LightOff, status.Sleep, control.Sleep, animations.Sleep),
+                Response(assets.LightOn, status.WakeUp, control.WakeUp, animations.WakeUp),
+            });
+        }
+
+        private static void SoundButton(GameAssets assets, GameObject go, UnityAction onClick)
+        {
+            Button(go, onClick).onClick.AddPersistentListener(assets.ButtonClick.Play);
+        }
+
+        private static EventAndResponse Response(GameEvent gameEvent, params UnityAction[] calls)
+        {
+            var response = new EventAndResponse { gameEvent = gameEvent, response = new UnityEvent() };
+            foreach (var call in calls) response.response.AddPersistentListener(call);
+            return response;
+        }
+
+        /// <summary>
+        /// The unicorn: a collider tagged Unicorn, its animator and plain controller, body, eye and
+        /// dirt meshes, the apparel slots, the mouth the expression picker draws, idle animations.
+        /// </summary>
+        private static GameObject Unicorn(GameAssets assets)
+        {
+            var status = assets.UnicornStatus;
+            var unicorn = Obj("Unicorn", null, 0, -0.8f);
+            unicorn.tag = "Unicorn";
+            unicorn.Add<BoxCollider2D>(c => c.size = new Vector2(3, 3));
+            var animator = unicorn.Add<Animator>(a => a.runtimeAnimatorController = Controller(assets));
+
+            SpriteMeshInstance Mesh(string name, Color color) => Obj(name, unicorn.transform).Add<SpriteMeshInstance>(m => m.color = color);
+            var body = new[] { Mesh("Body", Color.white), Mesh("Head", Color.white) };
+            var eyes = new[] { Mesh("EyeLeft", Color.white), Mesh("EyeRight", Color.white) };
+            var dirt = new[] { Mesh("Dirt", new Color(0.5f, 0.4f, 0.3f, 0)) };
+            EquipmentSlot Slot(string name, float x, float y) => new EquipmentSlot().Set("_slot", Obj(name, unicorn.transform, x, y).transform);
+
+            unicorn.Add<UnicornMeshController>(m => m.Set("_dirtMeshes", dirt));
+            unicorn.Add<UnicornEquipment>(e => e
+                .Set("_unicornApparel", assets.UnicornApparel)
+                .Set("_body", new UniqueMeshEquipmentSlot().Set("_meshes", body))
+                .Set("_eyes", new UniqueMeshEquipmentSlot().Set("_meshes", eyes))
+                .Set("_horn", Slot("HornSlot", 0.6f, 1.4f))
+                .Set("_tail", Slot("TailSlot", -1.3f, 0))
+                .Set("_wings", Slot("WingsSlot", -0.3f, 0.5f))
+                .Set("_hair", Slot("HairSlot", 0.3f, 1.1f))
+                .Set("_mark", Slot("MarkSlot", -0.6f, -0.2f))
+                .Set("_combine", true));
+
+            var mouth = Obj("Mouth", unicorn.transform, 0.7f, 0.4f).Add<SpriteRenderer>();
+            ExpressionPicker.Expression Face(string sprite, float happiness) =>
+                new ExpressionPicker.Expression().Set("_sprite", new Sprite(sprite)).Set("_happiness", happiness);
+            unicorn.Add<ExpressionPicker>(p => p
+                .Set("_unicorn", status)
+                .Set("_mouth", mouth)
+                .Set("_expressions", new List<ExpressionPicker.Expression> { Face("mouth-sad", 0), Face("mouth-neutral", 20), Face("mouth-smile", 40), Face("mouth-happy", 80) }));
+
+            UnicornAnimationsController.RandomAnimation Idle(string trigger, int min, int max) =>
+                new UnicornAnimationsController.RandomAnimation().Set("_trigger", trigger).Set("_randomMin", min).Set("_randomMax", max);
+            unicorn.Add<UnicornAnimationsController>(a => a
+                .Set("_status", status)
+                .Set("_animations", new[] { Idle("Blink", 2, 5), Idle("TailWag", 4, 8) }));
+            unicorn.Add<UnicornAtHomeControl>(c => c
+                .Set("_unicornMeshController", unicorn.GetComponent<UnicornMeshController>())
+                .Set("_status", status)
+                .Set("_mouseOverCooldownInSeconds", 1f)
+                .Set("_animator", animator));
+            return unicorn;
+        }
+
+        /// <summary>Awake on entry (the expression is picked), asleep after sleep, awake after wakeUp.</summary>
+        private static RuntimeAnimatorController Controller(GameAssets assets)
+        {
+            var picker = Host.Asset<AnimatorStateEnterExpressionPicker>("ExpressionPicker", p => p.Set("_unicorn", assets.UnicornStatus));
+            RuntimeAnimatorController.State State(string name, string trigger)
+            {
+                var state = new RuntimeAnimatorController.State { Name = name, Length = 1f };
+                if (trigger != null) state.Conditions.Add((trigger, true));
+                if (name == "Awake") state.Behaviours.Add(picker);
+                return state;
+            }
+            var controller = new RuntimeAnimatorController();
+            controller.States.AddRange(new[] { State("Awake", null), State("Asleep", "sleep"), State("Asleep", "wasSleeping"), State("Awake", "wakeUp") });
+            return controller;
+        }
+    }
+}
