@@ -42,7 +42,6 @@ namespace UnityEngine
 
         public static string ActiveSceneName { get; private set; } = "";
         public static bool HasQuit { get; private set; }
-        public static int FrameCount => _frame;
 
         /// <summary>Destroys everything, scenes kept across loads too, and clears time and input.</summary>
         public static void Reset()

@@ -7,11 +7,10 @@ namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None = 0, Space = 32, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, Escape = 27 }
+    public enum KeyCode { None = 0, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9 }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -24,7 +23,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         public static Touch[] touches { get; private set; } = new Touch[0];
-        public static int touchCount => touches.Length;
 
         public static bool GetMouseButton(int button) => _held[button];
         public static bool GetMouseButtonDown(int button) => _down[button];
@@ -54,7 +52,7 @@ namespace UnityEngine
             for (int i = 0; i < 3; i++) _down[i] = _up[i] = false;
             _keysUp.Clear();
             touches = touches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
-                .Select(t => new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary }).ToArray();
+                .Select(t => new Touch { position = t.position, phase = TouchPhase.Stationary }).ToArray();
         }
 
         internal static void Clear()

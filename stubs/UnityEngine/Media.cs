@@ -77,17 +77,10 @@ namespace UnityEngine
         /// <summary>What was emitted and how often Play ran, for the host to show.</summary>
         public int Emitted { get; private set; }
         public int Plays { get; private set; }
-        public bool isPlaying { get; private set; }
 
         public MainModule main => new MainModule(this);
 
-        public void Play()
-        {
-            Plays++;
-            isPlaying = true;
-        }
-
-        public void Stop() => isPlaying = false;
+        public void Play() => Plays++;
         public void Emit(int count) => Emitted += count;
 
         public struct MainModule
@@ -115,28 +108,14 @@ namespace UnityEngine
         /// <summary>Names of the clips played, in order, for the host to show.</summary>
         public readonly List<string> Played = new List<string>();
 
-        [field: SerializeField] public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            Played.Add(clip ? clip.name : "");
-            isPlaying = true;
-        }
-
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) => Played.Add(clip ? clip.name : "");
-        public void Stop() => isPlaying = false;
+        public void Stop() { }
     }
 
     public class Animation : Behaviour
     {
-        public int Plays { get; private set; }
-        public bool Play()
-        {
-            Plays++;
-            return true;
-        }
+        public bool Play() => true;
     }
 
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }

@@ -66,7 +66,6 @@ namespace UnityEngine
         public void MovePosition(Vector2 position) => _moveTo = position;
         public void Sleep() => _sleeping = true;
         public void WakeUp() => _sleeping = false;
-        public bool IsSleeping() => _sleeping;
 
         internal void Step(float dt)
         {

@@ -46,7 +46,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Host.Log?.WriteLine(message);
         public static void LogWarning(object message) => Host.Log?.WriteLine("warning: " + message);
         public static void LogError(object message) => Host.Log?.WriteLine("error: " + message);
 

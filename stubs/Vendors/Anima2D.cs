@@ -12,9 +12,7 @@ namespace Anima2D
 
     public class Ik2D : MonoBehaviour
     {
-        /// <summary>How often the group solved this IK, for the host to show.</summary>
-        public int Updates { get; private set; }
-        public void UpdateIK() => Updates++;
+        public void UpdateIK() { }
     }
 
     public class SpriteMeshInstance : MonoBehaviour

@@ -23,21 +23,11 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; } = "coins";
-        public double Amount { get; set; } = 1;
-    }
+    public class Reward : EventArgs { }
 
-    public class AdErrorEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdErrorEventArgs : EventArgs { }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class InterstitialAd
     {
@@ -55,7 +45,7 @@ namespace GoogleMobileAds.Api
         {
             _loaded = !MobileAds.FailLoads;
             if (_loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
         }
 
         public void Show()
@@ -85,14 +75,14 @@ namespace GoogleMobileAds.Api
         {
             _loaded = !MobileAds.FailLoads;
             if (_loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else OnAdFailedToLoad?.Invoke(this, new AdErrorEventArgs { Message = "No fill" });
+            else OnAdFailedToLoad?.Invoke(this, new AdErrorEventArgs());
         }
 
         public void Show()
         {
             if (!_loaded)
             {
-                OnAdFailedToShow?.Invoke(this, new AdErrorEventArgs { Message = "Ad not ready" });
+                OnAdFailedToShow?.Invoke(this, new AdErrorEventArgs());
                 return;
             }
             _loaded = false;
