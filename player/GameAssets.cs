@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Common.Audio;
+using Assets.Scripts.Home.Command;
 using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Unicorn;
 using Assets.Scripts.Unicorn.Apparel;
@@ -26,6 +27,10 @@ namespace Player
         public readonly GameEvent LightOff = Event("LightOff");
         public readonly GameEvent LightOn = Event("LightOn");
         public readonly GameEvent RoomMoveEnd = Event("RoomMoveEnd");
+        public readonly GameEvent FoodPicked = Event("FoodPicked");
+        public readonly GameEvent SpongePicked = Event("SpongePicked");
+        public readonly GameEvent SpongeDropped = Event("SpongeDropped");
+        public readonly GameEvent UnicornCleaned = Event("UnicornCleaned");
 
         public readonly Language English = Host.Asset<Language>("English", l => l.Set("_description", "English").Set("_systemLanguage", SystemLanguage.English));
         public readonly Language Spanish = Host.Asset<Language>("Spanish", l => l.Set("_description", "Español").Set("_systemLanguage", SystemLanguage.Spanish));
@@ -44,6 +49,8 @@ namespace Player
         public readonly MinigameScore ColourStarsScore = Score("ColourStarsScore", 10, 50, 150, 300);
 
         public readonly UnicornStatus UnicornStatus;
+        public readonly ConsumeItem ConsumeItem;
+        public readonly AddSecondaryStats Clean, Pat;
 
         public GameAssets()
         {
@@ -66,7 +73,7 @@ namespace Player
                 Stat(s.Stats.Food, 80, 100, 0.5f, 5);
                 Stat(s.Stats.Happiness, 70, 100, 0.5f, -10);
                 Stat(s.Stats.Energy, 80, 100, 0.3f, 10);
-                Stat(s.SecondaryStats.Hygiene, 50, 100, 1f, 5);
+                Stat(s.SecondaryStats.Hygiene, 0, 100, 1f, 5);
                 Stat(s.SecondaryStats.Pat, 0, 100, 2f, 0);
                 s.SecondaryStats.Hygiene.Set("_fullStatBonus", Bonus(s, "HygieneBonus"));
                 s.SecondaryStats.Pat.Set("_fullStatBonus", Bonus(s, "PatBonus"));
@@ -76,6 +83,9 @@ namespace Player
                     .Set("_timeInSecondsToRestoreEnergyWhileSleeping", 60L)
                     .Set("_energyRestoredPerSecond", 0.1f);
             });
+            ConsumeItem = Host.Asset<ConsumeItem>("ConsumeItem", c => c.Set("_unicorn", UnicornStatus));
+            Clean = Host.Asset<AddSecondaryStats>("Clean", c => c.Set("_unicorn", UnicornStatus).Set("_hygiene", 25f));
+            Pat = Host.Asset<AddSecondaryStats>("Pat", c => c.Set("_unicorn", UnicornStatus).Set("_pat", 20f));
         }
 
         /// <summary>Every consumable, apparel and colour, ids unique.</summary>
@@ -147,13 +157,13 @@ namespace Player
                 .Set("_sprite", new Sprite(id))
                 .Set("_stats", new PrimaryStatsDifferential(food, happiness, energy)));
 
-        /// <summary>What a new player starts with: the DataModelPersister's model in the Home scene.</summary>
+        /// <summary>What a new player starts with (a unicorn that wants its first bath): the DataModelPersister's model in the Home scene.</summary>
         public static UnicornModel StartingModel() => new UnicornModel
         {
             food = 80,
             happiness = 70,
             energy = 80,
-            hygiene = 50,
+            hygiene = 0,
             pat = 0,
             coins = 100,
             items = new List<UnicornModelItem>

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Anima2D;
 using Assets.Scripts.Home;
+using Assets.Scripts.Unicorn.Home;
+using Assets.Scripts.Utils.StateMachineBehaviours;
 using Assets.Scripts.Unicorn;
 using Assets.Scripts.Unicorn.Apparel.Equipment;
 using Assets.Scripts.Utils.Events;
@@ -16,7 +18,8 @@ namespace Player.Scenes
     /// <summary>
     /// The Home scene, the game's first: the managers that live across scenes, the status bars and
     /// coins, the rooms (Kitchen, Bathroom, Bedroom, Playroom) with Back and Forward, the unicorn,
-    /// the night lamp in the bedroom, the action bar and the quit button. The canvas is laid out in
+    /// the night lamp in the bedroom, the action bar (the food carousel, the sponge) and the quit
+    /// button. The canvas is laid out in
     /// screen pixels (720 x 1280) and scaled into the camera's world units.
     /// </summary>
     public static class HomeScene
@@ -98,6 +101,8 @@ namespace Player.Scenes
                 Image(panels[i], "panel-" + tabs[i].ToLowerInvariant(), false);
             }
             var bar = actionBar.Add<ActionBarController>(a => a.Set("Panels", panels).Set("StartIndex", 0));
+            FoodCarousel(assets, panels[0].transform);
+            Sponge(assets, panels[1].transform);
             for (int i = 0; i < tabs.Length; i++)
             {
                 var index = i;
@@ -110,6 +115,10 @@ namespace Player.Scenes
                 Response(assets.CoinsEarned, coinsController.UpdateText),
                 Response(assets.LightOff, status.Sleep, control.Sleep, animations.Sleep),
                 Response(assets.LightOn, status.WakeUp, control.WakeUp, animations.WakeUp),
+                Response(assets.FoodPicked, control.PickFood),
+                Response(assets.SpongePicked, control.PickSponge),
+                Response(assets.SpongeDropped, control.DropSponge),
+                Response(assets.UnicornCleaned, control.UpdateUnicornDirt),
             });
         }
 
@@ -118,11 +127,49 @@ namespace Player.Scenes
             Button(go, onClick).onClick.AddPersistentListener(assets.ButtonClick.Play);
         }
 
-        private static EventAndResponse Response(GameEvent gameEvent, params UnityAction[] calls)
+        private static EventAndResponse Response(GameEvent gameEvent, params UnityAction[] calls) =>
+            new EventAndResponse { gameEvent = gameEvent, response = Calls(calls) };
+
+        private static UnityEvent Calls(params UnityAction[] calls)
         {
-            var response = new EventAndResponse { gameEvent = gameEvent, response = new UnityEvent() };
-            foreach (var call in calls) response.response.AddPersistentListener(call);
-            return response;
+            var unityEvent = new UnityEvent();
+            foreach (var call in calls) unityEvent.AddPersistentListener(call);
+            return unityEvent;
+        }
+
+        /// <summary>The food carousel: the current food, dragged onto the unicorn, between its neighbours' buttons.</summary>
+        private static void FoodCarousel(GameAssets assets, Transform panel)
+        {
+            var food = UI("Food", panel, 0, 0, 100, 100);
+            Image(food);
+            var previous = Image(UI("PreviousFood", panel, -180, 0, 80, 80));
+            var next = Image(UI("NextFood", panel, 180, 0, 80, 80));
+            var carousel = food.Add<FoodComponent>(f => f
+                .Set("_consumeItem", assets.ConsumeItem)
+                .Set("_inventory", assets.Inventory)
+                .Set("_foodPickedEvent", assets.FoodPicked)
+                .Set("_previous", previous)
+                .Set("_next", next));
+            SoundButton(assets, previous.gameObject, carousel.Previous);
+            SoundButton(assets, next.gameObject, carousel.Next);
+        }
+
+        /// <summary>The sponge: a trigger that meets the unicorn's collider while dragged over it.</summary>
+        private static void Sponge(GameAssets assets, Transform panel)
+        {
+            var sponge = UI("Sponge", panel, 0, 0, 120, 100);
+            Image(sponge, "sponge");
+            sponge.Add<BoxCollider2D>(c =>
+            {
+                c.size = new Vector2(120, 100);
+                c.isTrigger = true;
+            });
+            sponge.Add<Rigidbody2D>(b => b.gravityScale = 0);
+            sponge.Add<SpongeComponent>(c => c
+                .Set("_bubblesEmision", 5)
+                .Set("_cleanCooldownInSeconds", 0.5f)
+                .Set("_pickSpongeEvent", assets.SpongePicked)
+                .Set("_dropSpongeEvent", assets.SpongeDropped));
         }
 
         /// <summary>
@@ -176,19 +223,49 @@ namespace Player.Scenes
             return unicorn;
         }
 
-        /// <summary>Awake on entry (the expression is picked), asleep after sleep, awake after wakeUp.</summary>
+        /// <summary>
+        /// Awake on entry (the expression is picked, leftover triggers cleared on leaving), asleep
+        /// after sleep, awake after wakeUp. Food picked, the unicorn waits for it a while; a click
+        /// on it then eats the food. The sponge picked, the pointer moving over the unicorn scrubs
+        /// it; the pointer moving over it while awake pats it.
+        /// </summary>
         private static RuntimeAnimatorController Controller(GameAssets assets)
         {
             var picker = Host.Asset<AnimatorStateEnterExpressionPicker>("ExpressionPicker", p => p.Set("_unicorn", assets.UnicornStatus));
-            RuntimeAnimatorController.State State(string name, string trigger)
+            var clearTriggers = Host.Asset<AnimatorStateClearTriggersOnExit>("ClearTriggersOnExit");
+            RuntimeAnimatorController.State State(string name, string[] from, params (string, object)[] conditions)
             {
                 var state = new RuntimeAnimatorController.State { Name = name, Length = 1f };
-                if (trigger != null) state.Conditions.Add((trigger, true));
-                if (name == "Awake") state.Behaviours.Add(picker);
+                state.Conditions.AddRange(conditions);
+                if (from != null) state.From.AddRange(from);
+                if (name == "Awake") state.Behaviours.AddRange(new StateMachineBehaviour[] { picker, clearTriggers });
                 return state;
             }
+            StateMachineBehaviour Execute(UnityAction call) => Host.Asset<AnimatorStateOnEnterExecute>("OnEnterExecute", b => b.Set("_action", Calls(call)));
+            string[] awake = { "Awake" };
+
+            var foodPicked = State("FoodPicked", awake, ("foodPicked", true));
+            foodPicked.Length = 3f;
+            foodPicked.Next = "Awake";
+            foodPicked.Behaviours.Add(Host.Asset<AnimatorStateSetBoolOnExit>("FoodDropped", b => b.Set("_name", "foodPicked").Set("_value", false)));
+            var eating = State("Eating", new[] { "FoodPicked" }, ("foodPicked", true), ("click", true));
+            eating.Next = "Awake";
+            eating.Behaviours.Add(Execute(assets.ConsumeItem.Execute));
+            var scrubbing = State("Scrubbing", new[] { "Cleaning" }, ("spongePicked", true), ("mouseOver", true));
+            scrubbing.Behaviours.Add(Execute(assets.Clean.Execute));
+            scrubbing.Behaviours.Add(Host.Asset<AnimatorStateEnterGameEventTrigger>("Cleaned", b => b.Set("_event", assets.UnicornCleaned)));
+            var petting = State("Petting", awake, ("mouseOver", true));
+            petting.Behaviours.Add(Execute(assets.Pat.Execute));
+
             var controller = new RuntimeAnimatorController();
-            controller.States.AddRange(new[] { State("Awake", null), State("Asleep", "sleep"), State("Asleep", "wasSleeping"), State("Awake", "wakeUp") });
+            controller.States.AddRange(new[]
+            {
+                State("Awake", null), State("Asleep", null, ("sleep", true)), State("Asleep", null, ("wasSleeping", true)), State("Awake", null, ("wakeUp", true)),
+                foodPicked, eating,
+                State("Cleaning", awake, ("spongePicked", true)), scrubbing, State("Cleaning", new[] { "Scrubbing" }, ("spongePicked", true), ("mouseOver", false)),
+                State("Awake", new[] { "Cleaning", "Scrubbing" }, ("spongePicked", false)),
+                petting, State("Awake", new[] { "Petting" }, ("mouseOver", false)),
+            });
             return controller;
         }
     }

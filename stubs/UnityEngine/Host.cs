@@ -630,7 +630,8 @@ namespace UnityEngine
         private static void MouseMessages()
         {
             var world = Camera.main ? (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) : Vector2.zero;
-            var over = Physics2D.OverlapPointAll(world).LastOrDefault();
+            // A trigger (such as a dragged sponge) does not take the pointer from what lies under it.
+            var over = Physics2D.OverlapPointAll(world).LastOrDefault(c => !c.isTrigger);
             if (_mouseOver && _mouseOver != over) SendMessage(_mouseOver.gameObject.GetComponents<MonoBehaviour>(), "OnMouseExit");
             _mouseOver = over;
             if (!over) return;

@@ -1,6 +1,7 @@
 // Stand-ins for Unity's sprites, renderers, particles, audio, animation and gizmos. They draw and
 // play nothing: they keep what was set, played or emitted so the host can show it. The Animator
-// keeps its parameters and, when the host gives it a plain controller, moves between states.
+// keeps its parameters and, when the host gives it a plain controller, moves between states once a
+// frame.
 // Written for this project; not Unity's code.
 using System.Collections.Generic;
 using System.Linq;
@@ -140,7 +141,10 @@ namespace UnityEngine
     /// <summary>
     /// A plain controller the host gives an Animator: states in order, each with conditions on
     /// parameters (all must hold) and the project's StateMachineBehaviours. The first state is the
-    /// entry state; a state with no conditions is only reached as the entry.
+    /// entry state; a state with no conditions is only reached as the entry or as another state's
+    /// Next; a state with From names is only reached from a state of one of those names. Once a
+    /// frame, after the scripts' Update, the animator moves to the first state whose conditions
+    /// hold, or else from a state with a Next that has played its Length to the first state so named.
     /// </summary>
     public class RuntimeAnimatorController : Object
     {
@@ -148,8 +152,10 @@ namespace UnityEngine
         {
             public string Name;
             public float Length;
+            public string Next;
             public AnimationClip Clip;
             public readonly List<(string parameter, object value)> Conditions = new List<(string, object)>();
+            public readonly List<string> From = new List<string>();
             public readonly List<StateMachineBehaviour> Behaviours = new List<StateMachineBehaviour>();
         }
 
@@ -160,6 +166,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, (AnimatorControllerParameterType type, object value)> _parameters = new Dictionary<string, (AnimatorControllerParameterType, object)>();
         private RuntimeAnimatorController.State _state;
+        private float _stateTime;
 
         [field: SerializeField] public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
@@ -202,19 +209,19 @@ namespace UnityEngine
             // An unknown or null name is ignored, as Unity only warns.
             if (name == null) return;
             _parameters[name] = (type, value);
-            if (isActiveAndEnabled) Evaluate();
         }
 
         private void OnEnable()
         {
             if (_state == null && runtimeAnimatorController && runtimeAnimatorController.States.Count > 0) Enter(runtimeAnimatorController.States[0]);
-            Evaluate();
         }
 
-        private void Evaluate()
+        private void LateUpdate()
         {
             if (!runtimeAnimatorController || _state == null) return;
-            var next = runtimeAnimatorController.States.FirstOrDefault(s => s != _state && s.Conditions.Count > 0 && s.Conditions.All(Holds));
+            _stateTime += Time.deltaTime;
+            var next = runtimeAnimatorController.States.FirstOrDefault(s => s != _state && s.Conditions.Count > 0 && (s.From.Count == 0 || s.From.Contains(_state.Name)) && s.Conditions.All(Holds));
+            if (next == null && _state.Next != null && _stateTime >= _state.Length) next = runtimeAnimatorController.States.First(s => s.Name == _state.Next);
             if (next == null) return;
             foreach (var (parameter, _) in next.Conditions)
             {
@@ -235,6 +242,7 @@ namespace UnityEngine
         private void Enter(RuntimeAnimatorController.State state)
         {
             _state = state;
+            _stateTime = 0;
             var info = GetCurrentAnimatorStateInfo(0);
             foreach (var b in state.Behaviours.ToList())
             {
