@@ -19,8 +19,8 @@ namespace Player.Scenes
     /// The Home scene, the game's first: the managers that live across scenes, the status bars and
     /// coins, the rooms (Kitchen, Bathroom, Bedroom, Playroom) with Back and Forward, the unicorn,
     /// the night lamp in the bedroom, the action bar (the food carousel, the sponge) and the quit
-    /// button. The canvas is laid out in
-    /// screen pixels (720 x 1280) and scaled into the camera's world units.
+    /// button. The canvas is laid out in screen pixels (720 x 1280) and scaled into the camera's
+    /// world units.
     /// </summary>
     public static class HomeScene
     {
