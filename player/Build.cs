@@ -53,7 +53,7 @@ namespace Player
         {
             if (!go.GetComponent<Image>()) Image(go);
             var button = go.Add<Button>();
-            button.onClick.AddPersistentListener(onClick);
+            if (onClick != null) button.onClick.AddPersistentListener(onClick);
             return button;
         }
 

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Common.Audio;
 using Assets.Scripts.Home.Command;
+using Assets.Scripts.IAP;
 using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Unicorn;
 using Assets.Scripts.Unicorn.Apparel;
@@ -45,6 +47,9 @@ namespace Player
         public readonly UnicornApparel UnicornApparel = Host.Asset<UnicornApparel>("UnicornApparel");
         public readonly Inventory Inventory = Host.Asset<Inventory>("Inventory");
         public readonly UnicornDatabase Database;
+        public readonly List<ItemCategory> FoodCategories;
+        public readonly PurchaseCoins Coins1 = CoinPack("Coins1", "coins_pack_1", 100);
+        public readonly PurchaseCoins Coins2 = CoinPack("Coins2", "coins_pack_2", 500);
 
         public readonly MinigameScore ColourStarsScore = Score("ColourStarsScore", 10, 50, 150, 300);
 
@@ -68,6 +73,7 @@ namespace Player
             Quit = Text("LabelQuit", "Quit", "Salir");
 
             Database = NewDatabase();
+            FoodCategories = new List<ItemCategory> { Category("Food", "apple", "carrot", "cake"), Category("Drinks", "juice", "energy-potion") };
             UnicornStatus = Host.Asset<UnicornStatus>("UnicornStatus", s =>
             {
                 Stat(s.Stats.Food, 80, 100, 0.5f, 5);
@@ -125,6 +131,17 @@ namespace Player
                 .Set("_apparelColors", new[] { white, pink, purple, blue, gold })
                 .Set("_items", items));
         }
+
+        public Consumable Item(string id) => Database.Items.Single(i => i.Id == id);
+
+        private ItemCategory Category(string name, params string[] items) =>
+            Host.Asset<ItemCategory>(name, c => c
+                .Set("_name", name)
+                .Set("_sprite", new Sprite("category-" + name.ToLowerInvariant()))
+                .Set("_items", items.Select(Item).ToList()));
+
+        private static PurchaseCoins CoinPack(string name, string id, int coins) =>
+            Host.Asset<PurchaseCoins>(name, p => p.Set("_id", id).Set("_type", UnityEngine.Purchasing.ProductType.Consumable).Set("_coinAmount", coins));
 
         private static ApparelColor Colour(string id, Color main) =>
             Host.Asset<ApparelColor>(id, c => c.Set("_id", id).Set("_main", main));

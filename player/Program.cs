@@ -92,11 +92,11 @@ namespace Player
                     Host.Frame(Host.FrameTime);
                     return true;
                 case "press":
-                    if (!Host.Press(w[1])) Console.WriteLine($"no active button named {w[1]}");
+                    if (!Host.Press(ScreenText.Find(w[1]))) Console.WriteLine($"no active button named {w[1]}");
                     Host.Frame(Host.FrameTime);
                     return true;
                 case "drag":
-                    var target = Host.Find(w[1]);
+                    var target = ScreenText.Find(w[1]);
                     if (target == null) Console.WriteLine($"no active object named {w[1]}");
                     else Host.Drag(target, new Vector2(N(w[2]), N(w[3])));
                     return true;

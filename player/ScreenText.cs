@@ -28,22 +28,38 @@ namespace Player
         public static Dictionary<string, string> Lines(string name = null)
         {
             var lines = new Dictionary<string, string>();
-            var roots = name == null ? Host.Roots() : Host.LiveComponents().OfType<Transform>().Where(t => t.gameObject.name == name && t.gameObject.activeInHierarchy).Select(t => t.gameObject);
-            foreach (var root in roots.ToList()) Collect(root.transform, Path(root.transform.parent), lines);
+            foreach (var (path, go) in Paths())
+            {
+                if (name != null && !path.Split('/').Contains(name) && !path.EndsWith("/" + name)) continue;
+                var description = Describe(go);
+                if (description.Contains("  ") && OnScreen(go.transform.position)) lines[path] = description;
+            }
             return lines;
         }
 
-        private static string Path(Transform t) => t == null ? "" : Path(t.parent) + t.gameObject.name + "/";
+        /// <summary>
+        /// The active object at a path as the screen shows it, or its last names (`Row(Clone)'/Buy`);
+        /// a later object of the same path is marked with a prime.
+        /// </summary>
+        public static GameObject Find(string name) =>
+            Paths().FirstOrDefault(p => p.path == name || p.path.EndsWith("/" + name)).go;
 
-        private static void Collect(Transform t, string prefix, Dictionary<string, string> lines)
+        private static List<(string path, GameObject go)> Paths()
+        {
+            var paths = new List<(string, GameObject)>();
+            var seen = new HashSet<string>();
+            foreach (var root in Host.Roots().ToList()) Collect(root.transform, "", paths, seen);
+            return paths;
+        }
+
+        private static void Collect(Transform t, string prefix, List<(string, GameObject)> paths, HashSet<string> seen)
         {
             var go = t.gameObject;
             if (!go.activeInHierarchy) return;
             var path = prefix + go.name;
-            while (lines.ContainsKey(path)) path += "'";
-            var description = Describe(go);
-            if (description.Contains("  ") && OnScreen(go.transform.position)) lines[path] = description;
-            foreach (Transform child in t) Collect(child, path + "/", lines);
+            while (!seen.Add(path)) path += "'";
+            paths.Add((path, go));
+            foreach (Transform child in t) Collect(child, path + "/", paths, seen);
         }
 
         /// <summary>Inside the main camera's view; without a camera everything counts.</summary>

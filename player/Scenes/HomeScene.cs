@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Anima2D;
+using Assets.Scripts.Common.Purchases;
 using Assets.Scripts.Home;
+using Assets.Scripts.IAP;
+using Assets.Scripts.Store;
 using Assets.Scripts.Unicorn.Home;
 using Assets.Scripts.Utils.StateMachineBehaviours;
 using Assets.Scripts.Unicorn;
@@ -36,7 +39,8 @@ namespace Player.Scenes
                 .Set("_inventory", assets.Inventory)
                 .Set("_unicornDatabase", assets.Database)
                 .Set("_languageOptions", assets.LanguageOptions)
-                .Set("_dataModelPersister", new DataModelPersister().Set("_model", GameAssets.StartingModel())));
+                .Set("_dataModelPersister", new DataModelPersister().Set("_model", GameAssets.StartingModel())))
+                .gameObject.Add<IAPPurchaseManager>(m => m.Set("_products", new List<IAPProduct> { assets.Coins1, assets.Coins2 }));
 
             Camera();
             EventSystem();
@@ -103,11 +107,15 @@ namespace Player.Scenes
             var bar = actionBar.Add<ActionBarController>(a => a.Set("Panels", panels).Set("StartIndex", 0));
             FoodCarousel(assets, panels[0].transform);
             Sponge(assets, panels[1].transform);
+            var store = FoodStore(assets, canvas);
+            SoundButton(assets, UI("Store", panels[0].transform, 290, 0, 100, 100), () => store.SetActive(true));
             for (int i = 0; i < tabs.Length; i++)
             {
                 var index = i;
                 SoundButton(assets, UI(tabs[i] + "Tab", actionBar.transform, -270 + 180 * i, 0, 160, 100), () => bar.ShowPanel(index));
             }
+
+            PurchaseDialog(assets);
 
             Obj("StatusListener").Add<GameEventListener>(l => l.eventAndResponses = new List<EventAndResponse>
             {
@@ -152,6 +160,83 @@ namespace Player.Scenes
                 .Set("_next", next));
             SoundButton(assets, previous.gameObject, carousel.Previous);
             SoundButton(assets, next.gameObject, carousel.Next);
+        }
+
+        private static GameObject LabelButton(GameAssets assets, string name, Transform parent, float x, float y, string label, UnityAction onClick)
+        {
+            var button = UI(name, parent, x, y, 200, 80);
+            SoundButton(assets, button, onClick);
+            Text(UI("Label", button.transform, 0, 0, 200, 80), label).raycastTarget = false;
+            return button;
+        }
+
+        /// <summary>
+        /// The food store, closed at first: the category buttons, then the rows of the category
+        /// chosen (picture, food, happiness and energy, price, owned count); a row's button buys it.
+        /// </summary>
+        private static GameObject FoodStore(GameAssets assets, Transform canvas)
+        {
+            var store = UI("FoodStore", canvas, 0, 40, 680, 880);
+            Image(store, "food-store");
+            var categories = UI("Categories", store.transform, 0, -40, 600, 700);
+            categories.Add<VerticalLayoutGroup>(l => l.spacing = 20);
+            var items = UI("Items", store.transform, 0, -40, 640, 700);
+            var content = UI("ItemsContent", items.transform, 0, 0, 640, 700);
+            content.Add<VerticalLayoutGroup>(l => l.spacing = 10);
+            var back = LabelButton(assets, "BackToCategories", store.transform, -200, 380, "Back", null);
+            LabelButton(assets, "CloseStore", store.transform, 200, 380, "Close", () => store.SetActive(false));
+
+            var categoryPrefab = Host.Prefab("Category");
+            var category = categoryPrefab.Add<CategoryComponent>(c => c.Set("_image", Image(categoryPrefab)));
+            ((RectTransform)categoryPrefab.transform).sizeDelta = new Vector2(600, 150);
+            SoundButton(assets, categoryPrefab, category.SelectCategory);
+
+            var itemPrefab = Host.Prefab("Item");
+            Image(itemPrefab, "store-row");
+            ((RectTransform)itemPrefab.transform).sizeDelta = new Vector2(640, 110);
+            Text Field(string name, float x) => Text(UI(name, itemPrefab.transform, x, 0, 90, 60), "");
+            var item = itemPrefab.Add<ItemComponent>(i => i
+                .Set("_image", Image(UI("Picture", itemPrefab.transform, -260, 0, 90, 90), null, false))
+                .Set("_foodAmount", Field("Food", -150))
+                .Set("_hapinessAmount", Field("Happiness", -50))
+                .Set("_energyAmount", Field("Energy", 50))
+                .Set("_price", Field("Price", 150))
+                .Set("_quantity", Field("Owned", 250)));
+            SoundButton(assets, itemPrefab, item.Purchase);
+
+            var controller = store.Add<StoreController>(c => c
+                .Set("_unicornStatus", assets.UnicornStatus)
+                .Set("_categories", assets.FoodCategories)
+                .Set("_categoriesTransform", categories.transform)
+                .Set("_categoryPrefab", category)
+                .Set("_itemsTransform", items.transform)
+                .Set("_itemsContentTransform", content.transform)
+                .Set("_itemPrefab", item)
+                .Set("_displayCategoriesButton", back.GetComponent<Button>()));
+            back.GetComponent<Button>().onClick.AddPersistentListener(controller.DisplayCategories);
+            store.SetActive(false);
+            return store;
+        }
+
+        /// <summary>
+        /// The PurchaseManager, kept across scenes: its first child is the dialog that opens when
+        /// the coins are too few, with the item's picture and the two coin packs.
+        /// </summary>
+        private static void PurchaseDialog(GameAssets assets)
+        {
+            var root = Obj("PurchaseManager");
+            root.Add<Canvas>(c => c.sortingOrder = 10);
+            root.transform.localScale = new Vector3(1f / 128, 1f / 128, 1);
+            var dialog = UI("PurchaseDialog", root.transform, 0, 0, 600, 700);
+            Image(dialog, "purchase-dialog");
+            var manager = root.Add<PurchaseManager>(m => m
+                .Set("_unicorn", assets.UnicornStatus)
+                .Set("_image", Image(UI("ItemPicture", dialog.transform, 0, 180, 200, 200), null, false))
+                .Set("_coins1", assets.Coins1)
+                .Set("_coins2", assets.Coins2));
+            LabelButton(assets, "BuyCoins1", dialog.transform, -150, -60, "100 coins", manager.BuyCoins1);
+            LabelButton(assets, "BuyCoins2", dialog.transform, 150, -60, "500 coins", manager.BuyCoins2);
+            LabelButton(assets, "Cancel", dialog.transform, 0, -250, "Cancel", manager.Cancel);
         }
 
         /// <summary>The sponge: a trigger that meets the unicorn's collider while dragged over it.</summary>

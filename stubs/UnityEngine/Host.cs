@@ -184,6 +184,8 @@ namespace UnityEngine
                     foreach (var item in l) list.Add(CopyValue(item, map));
                     return list;
             }
+            // A persistent call on an object of the cloned hierarchy calls the copy, as in Unity.
+            if (value is Delegate d && d.Target is Object target && map.TryGetValue(target, out var copied)) return Delegate.CreateDelegate(d.GetType(), copied, d.Method);
             if (!IsSerializableClass(value.GetType())) return value;
             var copy = Activator.CreateInstance(value.GetType(), true);
             CopyFields(value, copy, map);

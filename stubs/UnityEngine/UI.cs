@@ -1,7 +1,8 @@
-// Stand-ins for Unity's UI (Canvas, Graphic, Image, Text, Button, Slider), the EventSystem's
-// raycast and drag interfaces, and UnityEvent with the persistent calls an inspector saves. UI
-// objects sit in world space: a graphic covers its RectTransform's size around its position. The
-// host clicks buttons and drags UI objects through the Host methods at the end. Not Unity's code.
+// Stand-ins for Unity's UI (Canvas, Graphic, Image, Text, Button, Slider, layout groups), the
+// EventSystem's raycast and drag interfaces, and UnityEvent with the persistent calls an inspector
+// saves. UI objects sit in world space: a graphic covers its RectTransform's size around its
+// position. The host clicks buttons and drags UI objects through the Host methods at the end. Not
+// Unity's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -72,9 +73,12 @@ namespace UnityEngine
         }
 
         /// <summary>Clicks the Button of a named, active object, as a tap on it would.</summary>
-        public static bool Press(string name)
+        public static bool Press(string name) => Press(Find(name));
+
+        /// <summary>Clicks the Button of an active object, as a tap on it would.</summary>
+        public static bool Press(GameObject go)
         {
-            var button = Find(name)?.GetComponent<Button>();
+            var button = go?.GetComponent<Button>();
             if (!button || !button.isActiveAndEnabled || !button.interactable) return false;
             Catch(button.onClick.Invoke);
             return true;
@@ -180,7 +184,7 @@ namespace UnityEngine.EventSystems
             if (!Camera.main) return;
             Vector2 world = Camera.main.ScreenToWorldPoint(screen);
             var hits = new List<GameObject>();
-            foreach (var root in Host.Roots()) Collect(root.transform, world, hits);
+            foreach (var root in Host.Roots().OrderBy(r => r.GetComponent<Canvas>()?.sortingOrder ?? 0)) Collect(root.transform, world, hits);
             results.AddRange(Enumerable.Reverse(hits).Select(go => new RaycastResult { gameObject = go }));
         }
 
@@ -234,6 +238,41 @@ namespace UnityEngine.UI
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+    }
+
+    /// <summary>
+    /// Lays the active children out once a frame, after the scripts' Update: a column from the top
+    /// (or a row from the left) of this RectTransform, each child its own size apart plus spacing.
+    /// </summary>
+    public abstract class HorizontalOrVerticalLayoutGroup : UIBehaviour
+    {
+        [field: SerializeField] public float spacing { get; set; }
+
+        protected abstract bool Vertical { get; }
+
+        private void LateUpdate()
+        {
+            var size = ((RectTransform)transform).sizeDelta;
+            var at = Vertical ? size.y / 2 : -size.x / 2;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf || !(child is RectTransform r)) continue;
+                var extent = Vertical ? r.sizeDelta.y : r.sizeDelta.x;
+                at += Vertical ? -extent / 2 : extent / 2;
+                r.anchoredPosition = Vertical ? new Vector2(0, at) : new Vector2(at, 0);
+                at += Vertical ? -extent / 2 - spacing : extent / 2 + spacing;
+            }
+        }
+    }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        protected override bool Vertical => true;
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        protected override bool Vertical => false;
     }
 
     public class Slider : Selectable

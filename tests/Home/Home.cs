@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Unicorn;
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 namespace Tests.Home
@@ -14,10 +13,7 @@ namespace Tests.Home
 
         public static UnicornGameManager Start(string data = null, SystemLanguage language = SystemLanguage.English)
         {
-            // Unity reloads the scripts' statics between play sessions; a quit in an earlier test
-            // must not leave the singletons shut down.
-            typeof(Singleton<UnicornGameManager>).GetField("_shuttingDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-            Player.Game.Start("Home", data ?? NewDataFolder(), language, seed: 1);
+            Scene.Start("Home", data, language);
             return Manager;
         }
 
