@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.ApparelStore;
 using Assets.Scripts.Common.Audio;
 using Assets.Scripts.Home.Command;
 using Assets.Scripts.IAP;
@@ -48,6 +49,7 @@ namespace Player
         public readonly Inventory Inventory = Host.Asset<Inventory>("Inventory");
         public readonly UnicornDatabase Database;
         public readonly List<ItemCategory> FoodCategories;
+        public readonly List<ApparelCategory> ApparelCategories;
         public readonly PurchaseCoins Coins1 = CoinPack("Coins1", "coins_pack_1", 100);
         public readonly PurchaseCoins Coins2 = CoinPack("Coins2", "coins_pack_2", 500);
 
@@ -74,6 +76,11 @@ namespace Player
 
             Database = NewDatabase();
             FoodCategories = new List<ItemCategory> { Category("Food", "apple", "carrot", "cake"), Category("Drinks", "juice", "energy-potion") };
+            ApparelCategories = new List<ApparelCategory>
+            {
+                Wardrobe("body", "body-pink", "body-white"), Wardrobe("eyes", "eyes-green", "eyes-blue"), Wardrobe("hair", "hair-long", "hair-short"),
+                Wardrobe("horns", "horn-spiral", "horn-basic"), Wardrobe("marks", "mark-star"), Wardrobe("tails", "tail-fluffy"), Wardrobe("wings", "wings-feather"),
+            };
             UnicornStatus = Host.Asset<UnicornStatus>("UnicornStatus", s =>
             {
                 Stat(s.Stats.Food, 80, 100, 0.5f, 5);
@@ -139,6 +146,13 @@ namespace Player
                 .Set("_name", name)
                 .Set("_sprite", new Sprite("category-" + name.ToLowerInvariant()))
                 .Set("_items", items.Select(Item).ToList()));
+
+        /// <summary>An apparel store category; the store sorts its apparel by price.</summary>
+        private ApparelCategory Wardrobe(string name, params string[] apparels) =>
+            Host.Asset<ApparelCategory>("Apparel" + name, c => c
+                .Set("_thumbnail", new Sprite("wardrobe-" + name))
+                .Set("_thumbnailTint", Color.white)
+                .Set("_apparels", apparels.Select(id => Database.Apparels.Single(a => a.Id == id)).ToList()));
 
         private static PurchaseCoins CoinPack(string name, string id, int coins) =>
             Host.Asset<PurchaseCoins>(name, p => p.Set("_id", id).Set("_type", UnityEngine.Purchasing.ProductType.Consumable).Set("_coinAmount", coins));

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Anima2D;
+using Assets.Scripts.ApparelStore;
 using Assets.Scripts.Common.Purchases;
 using Assets.Scripts.Home;
 using Assets.Scripts.IAP;
@@ -109,6 +110,8 @@ namespace Player.Scenes
             Sponge(assets, panels[1].transform);
             var store = FoodStore(assets, canvas);
             SoundButton(assets, UI("Store", panels[0].transform, 290, 0, 100, 100), () => store.SetActive(true));
+            var wardrobe = ApparelStore(assets, canvas, unicorn.GetComponent<UnicornEquipment>());
+            SoundButton(assets, UI("Wardrobe", panels[2].transform, 290, 0, 100, 100), () => wardrobe.SetActive(true));
             for (int i = 0; i < tabs.Length; i++)
             {
                 var index = i;
@@ -214,6 +217,60 @@ namespace Player.Scenes
                 .Set("_itemPrefab", item)
                 .Set("_displayCategoriesButton", back.GetComponent<Button>()));
             back.GetComponent<Button>().onClick.AddPersistentListener(controller.DisplayCategories);
+            store.SetActive(false);
+            return store;
+        }
+
+        /// <summary>
+        /// The apparel store, closed at first, above the unicorn it dresses: category buttons, then
+        /// the category's apparel cheapest first, then the swatches of the chosen apparel's palette.
+        /// Choosing an apparel puts it on the unicorn; the buy button shows the price of one not owned.
+        /// </summary>
+        private static GameObject ApparelStore(GameAssets assets, Transform canvas, UnicornEquipment equipment)
+        {
+            var store = UI("ApparelStore", canvas, 0, 260, 680, 300);
+            Image(store, "apparel-store");
+            RectTransform Row(string name)
+            {
+                var view = UI(name, store.transform, 0, 0, 660, 100);
+                return (RectTransform)UI(name + "Content", view.transform, 0, 0, 660, 100).Add<HorizontalLayoutGroup>(l => l.spacing = 10).transform;
+            }
+            GameObject Prefab<T>(string name, System.Func<T, UnityAction> onClick) where T : MonoBehaviour
+            {
+                var prefab = Host.Prefab(name);
+                var image = Image(prefab);
+                ((RectTransform)prefab.transform).sizeDelta = new Vector2(84, 84);
+                SoundButton(assets, prefab, onClick(prefab.Add<T>(c => c.Set("_image", image))));
+                return prefab;
+            }
+            var categories = Row("ApparelCategories");
+            var items = Row("ApparelList");
+            var colors = Row("Palette");
+            var back = LabelButton(assets, "BackToWardrobe", store.transform, -230, 110, "Back", null);
+            var palette = LabelButton(assets, "PaletteButton", store.transform, 0, 110, "Colours", null);
+            var buy = LabelButton(assets, "Buy", store.transform, 230, -110, "", null);
+            buy.GetComponentInChildren<Text>().name = "Price";
+            LabelButton(assets, "CloseWardrobe", store.transform, 230, 110, "Close", () => store.SetActive(false));
+
+            var controller = store.Add<ApparelStoreController>(c => c
+                .Set("_categories", assets.ApparelCategories)
+                .Set("_unicornStatus", assets.UnicornStatus)
+                .Set("_unicornEquipment", equipment)
+                .Set("_unicornApparel", assets.UnicornApparel)
+                .Set("_buyButton", buy.GetComponent<Button>())
+                .Set("_purchaseButtonPrice", buy.GetComponentInChildren<Text>()));
+            controller.Set("_category", new ApparelStoreController.Categories { _transform = (RectTransform)categories.parent, _content = categories }
+                .Set("_prefab", Prefab<ApparelCategoryComponent>("ApparelCategory", c => c.SelectCategory).GetComponent<ApparelCategoryComponent>())
+                .Set("_displayButton", back.GetComponent<Button>()));
+            controller.Set("_item", new ApparelStoreController.Items()
+                .Set("_transform", items.parent).Set("_content", items)
+                .Set("_prefab", Prefab<ApparelListItemComponent>("Apparel", c => c.Equip).GetComponent<ApparelListItemComponent>()));
+            controller.Set("_color", new ApparelStoreController.Colors()
+                .Set("_displayButton", palette.GetComponent<Button>()).Set("_transform", colors.parent).Set("_content", colors)
+                .Set("_prefab", Prefab<ApparelColorComponent>("Swatch", c => c.SelectApparelColor).GetComponent<ApparelColorComponent>()));
+            back.GetComponent<Button>().onClick.AddPersistentListener(controller.DisplayCategories);
+            palette.GetComponent<Button>().onClick.AddPersistentListener(controller.ToggleColorPalette);
+            buy.GetComponent<Button>().onClick.AddPersistentListener(controller.Purchase);
             store.SetActive(false);
             return store;
         }
