@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.Scripts.ApparelStore;
 using Assets.Scripts.Common.Audio;
 using Assets.Scripts.Home.Command;
+using Assets.Scripts.Home.States;
 using Assets.Scripts.IAP;
 using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Unicorn;
@@ -50,6 +51,7 @@ namespace Player
         public readonly UnicornDatabase Database;
         public readonly List<ItemCategory> FoodCategories;
         public readonly List<ApparelCategory> ApparelCategories;
+        public readonly UnicornReward[] GiftRewards;
         public readonly PurchaseCoins Coins1 = CoinPack("Coins1", "coins_pack_1", 100);
         public readonly PurchaseCoins Coins2 = CoinPack("Coins2", "coins_pack_2", 500);
 
@@ -76,6 +78,11 @@ namespace Player
 
             Database = NewDatabase();
             FoodCategories = new List<ItemCategory> { Category("Food", "apple", "carrot", "cake"), Category("Drinks", "juice", "energy-potion") };
+            GiftRewards = new UnicornReward[]
+            {
+                Host.Asset<GoldReward>("GoldReward", r => r.Set("_chance", 70).Set("_quantity", 25).Set("_image", new Sprite("coins"))),
+                Host.Asset<ItemReward>("CakeReward", r => r.Set("_chance", 30).Set("_quantity", 2).Set("_item", Item("cake"))),
+            };
             ApparelCategories = new List<ApparelCategory>
             {
                 Wardrobe("body", "body-pink", "body-white"), Wardrobe("eyes", "eyes-green", "eyes-blue"), Wardrobe("hair", "hair-long", "hair-short"),

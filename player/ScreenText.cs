@@ -34,6 +34,7 @@ namespace Player
                 var description = Describe(go);
                 if (description.Contains("  ") && OnScreen(go.transform.position)) lines[path] = description;
             }
+            if (name == null && GoogleMobileAds.Api.MobileAds.InterstitialsShown > 0) lines["Ads"] = $"interstitials shown {GoogleMobileAds.Api.MobileAds.InterstitialsShown}";
             return lines;
         }
 
@@ -107,12 +108,12 @@ namespace Player
                         if (ps.Plays > 0 || ps.Emitted > 0) parts.Add($"particles played {ps.Plays} emitted {ps.Emitted}");
                         break;
                     case Animator animator:
-                        var state = animator.CurrentState == null ? "" : $"state {animator.CurrentState} ";
+                        var state = animator.CurrentState == null ? new string[0] : new[] { "state " + animator.CurrentState };
                         var values = animator.parameters.Where(a => a.type != AnimatorControllerParameterType.Trigger)
                             .Select(a => a.name + "=" + (a.type == AnimatorControllerParameterType.Bool ? animator.GetBool(a.name).ToString().ToLowerInvariant()
                                 : a.type == AnimatorControllerParameterType.Int ? animator.GetInteger(a.name).ToString() : F(animator.GetFloat(a.name))));
-                        var last = animator.Triggered.Count > 0 ? $" last trigger {animator.Triggered.Last()}" : "";
-                        parts.Add($"animator {state}{string.Join(" ", values)}{last}".TrimEnd());
+                        var last = animator.Triggered.Count > 0 ? new[] { "last trigger " + animator.Triggered.Last() } : new string[0];
+                        parts.Add(string.Join(" ", new[] { "animator" }.Concat(state).Concat(values).Concat(last)));
                         break;
                     case AudioSource audio:
                         if (audio.Played.Count > 0) parts.Add($"played {audio.Played.Count}, last {audio.Played.Last()}");

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using Anima2D;
 using Assets.Scripts.ApparelStore;
+using Assets.Scripts.Common.Advertising;
 using Assets.Scripts.Common.Purchases;
 using Assets.Scripts.Home;
+using Assets.Scripts.Home.States;
 using Assets.Scripts.IAP;
 using Assets.Scripts.Store;
 using Assets.Scripts.Unicorn.Home;
@@ -41,7 +43,8 @@ namespace Player.Scenes
                 .Set("_unicornDatabase", assets.Database)
                 .Set("_languageOptions", assets.LanguageOptions)
                 .Set("_dataModelPersister", new DataModelPersister().Set("_model", GameAssets.StartingModel())))
-                .gameObject.Add<IAPPurchaseManager>(m => m.Set("_products", new List<IAPProduct> { assets.Coins1, assets.Coins2 }));
+                .gameObject.Add<IAPPurchaseManager>(m => m.Set("_products", new List<IAPProduct> { assets.Coins1, assets.Coins2 }))
+                .gameObject.Add<AdManager>(a => a.Set("_testMode", true).Set("_gameId", "stand-in-app"));
 
             Camera();
             EventSystem();
@@ -118,6 +121,7 @@ namespace Player.Scenes
                 SoundButton(assets, UI(tabs[i] + "Tab", actionBar.transform, -270 + 180 * i, 0, 160, 100), () => bar.ShowPanel(index));
             }
 
+            GiftPanel(assets, canvas);
             PurchaseDialog(assets);
 
             Obj("StatusListener").Add<GameEventListener>(l => l.eventAndResponses = new List<EventAndResponse>
@@ -273,6 +277,53 @@ namespace Player.Scenes
             buy.GetComponent<Button>().onClick.AddPersistentListener(controller.Purchase);
             store.SetActive(false);
             return store;
+        }
+
+        /// <summary>
+        /// The gift for a video: the gift button shows while a rewarded ad is loaded and opens the
+        /// panel on its instructions; the video plays behind the loader, then the gift appears and
+        /// a tap opens it (confetti, one reward by weight, its picture and quantity).
+        /// </summary>
+        private static void GiftPanel(GameAssets assets, Transform canvas)
+        {
+            var panel = UI("GiftPanel", canvas, 0, 0, 680, 1000);
+            Image(panel, "gift-panel");
+            var instructions = UI("Instructions", panel.transform, 0, 100, 600, 300);
+            Text(instructions, "Watch a video to get a gift!");
+            var loader = UI("Loader", panel.transform, 0, 0, 120, 120);
+            Image(loader, "loader", false);
+            loader.SetActive(false);
+            var error = UI("ErrorMessage", panel.transform, 0, -200, 600, 100);
+            Text(error, "No video right now. Try again later.");
+            var gift = UI("Gift", panel.transform, 0, 0, 300, 300);
+            Image(gift, "gift");
+            var giftAnimator = gift.Add<Animator>();
+            var picture = Image(UI("RewardPicture", gift.transform, 0, 0, 150, 150), null, false);
+            var quantity = UI("RewardQuantity", gift.transform, 0, -120, 200, 60).Add<TextMeshProUGUI>(t => t.raycastTarget = false);
+            ParticleSystem Confetti(string name, float x) => Obj(name, panel.transform, x, 380).Add<ParticleSystem>();
+            var close = LabelButton(assets, "CloseGift", panel.transform, 230, 440, "Close", () => panel.SetActive(false));
+            var controller = panel.Add<UnicornVideoRewardController>(c => c
+                .Set("_rewards", assets.GiftRewards)
+                .Set("_unicorn", assets.UnicornStatus)
+                .Set("_instructions", instructions)
+                .Set("_gift", giftAnimator)
+                .Set("_closeButton", close)
+                .Set("_confetti", new[] { Confetti("ConfettiLeft", -250), Confetti("ConfettiRight", 250) })
+                .Set("_rewardImage", picture)
+                .Set("_rewardQuantity", quantity)
+                .Set("_loader", loader)
+                .Set("_errorMessage", error));
+            LabelButton(assets, "PlayVideo", instructions.transform, 0, -100, "Play", controller.Play);
+            SoundButton(assets, gift, controller.GiveReward);
+            panel.SetActive(false);
+
+            var giftButton = UI("GiftButton", canvas, 300, 380, 100, 100);
+            SoundButton(assets, giftButton, () =>
+            {
+                panel.SetActive(true);
+                controller.Restart();
+            });
+            canvas.gameObject.Add<DisplayOnAdsReady>(d => d.Set("_target", giftButton));
         }
 
         /// <summary>

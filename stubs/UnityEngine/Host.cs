@@ -62,6 +62,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Clear();
             Physics2D.Reset();
+            GoogleMobileAds.Api.MobileAds.Reset();
             Application.systemLanguage = SystemLanguage.English;
         }
 

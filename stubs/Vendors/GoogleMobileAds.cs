@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads plug-in (an ad service, not rebuilt): an ad loads at once and
 // raises its loaded event; showing a rewarded ad raises the reward, showing an interstitial raises
-// closed. A test's own call (FailLoads) makes loads fail. Not the vendor's code.
+// closed and is counted for the host to show. A test's own call (FailLoads) makes loads fail. Not
+// the vendor's code.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -9,6 +10,15 @@ namespace GoogleMobileAds.Api
     {
         /// <summary>Stand-in switch for tests: while true every load fails.</summary>
         public static bool FailLoads { get; set; }
+
+        /// <summary>Interstitials shown so far, for the host to show.</summary>
+        public static int InterstitialsShown { get; internal set; }
+
+        internal static void Reset()
+        {
+            FailLoads = false;
+            InterstitialsShown = 0;
+        }
 
         public static void Initialize(string appId) { }
     }
@@ -52,6 +62,7 @@ namespace GoogleMobileAds.Api
         {
             if (!_loaded) return;
             _loaded = false;
+            MobileAds.InterstitialsShown++;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
