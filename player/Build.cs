@@ -57,6 +57,23 @@ namespace Player
             return button;
         }
 
+        /// <summary>A button that also plays the button sound.</summary>
+        public static Button SoundButton(GameAssets assets, GameObject go, UnityAction onClick)
+        {
+            var button = Button(go, onClick);
+            button.onClick.AddPersistentListener(assets.ButtonClick.Play);
+            return button;
+        }
+
+        /// <summary>A sound button with a text label, laid out in its parent's units.</summary>
+        public static GameObject LabelButton(GameAssets assets, string name, Transform parent, float x, float y, string label, UnityAction onClick, float width = 200, float height = 80)
+        {
+            var button = UI(name, parent, x, y, width, height);
+            SoundButton(assets, button, onClick);
+            Text(UI("Label", button.transform, 0, 0, width, height), label).raycastTarget = false;
+            return button;
+        }
+
         public static Camera Camera(float x = 0, float y = 0, float size = 5f)
         {
             var go = Obj("Main Camera", null, x, y);

@@ -7,7 +7,8 @@ namespace Player
 {
     /// <summary>
     /// Starts the game as Unity would: the assets, the scenes by name, the data folder and the
-    /// device language, then the first scene and its first second.
+    /// device language, the managers that live across scenes, then the first scene and its first
+    /// second.
     /// </summary>
     public static class Game
     {
@@ -29,6 +30,7 @@ namespace Player
             Assets = new GameAssets();
             Host.Scenes["Home"] = () => HomeScene.Build(Assets);
             Host.Scenes["ColourStars"] = () => ColourStarsScene.Build(Assets);
+            Host.Build(() => Managers.Build(Assets));
             Host.LoadScene(scene);
             Host.Wait(1f);
         }

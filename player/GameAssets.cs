@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.ApparelStore;
+using Assets.Scripts.Common;
 using Assets.Scripts.Common.Audio;
 using Assets.Scripts.Home.Command;
 using Assets.Scripts.Home.States;
@@ -54,6 +55,10 @@ namespace Player
         public readonly UnicornReward[] GiftRewards;
         public readonly PurchaseCoins Coins1 = CoinPack("Coins1", "coins_pack_1", 100);
         public readonly PurchaseCoins Coins2 = CoinPack("Coins2", "coins_pack_2", 500);
+
+        public readonly GameNavigation GoHome = Navigation("GoHome", "Home", false);
+        public readonly GameNavigation Replay = Navigation("Replay", "", false);
+        public readonly GameNavigation PlayColourStars = Navigation("PlayColourStars", "ColourStars", true);
 
         public readonly MinigameScore ColourStarsScore = Score("ColourStarsScore", 10, 50, 150, 300);
 
@@ -239,6 +244,9 @@ namespace Player
                 .Set("_statsEarned", new PrimaryStatsDifferential(0, 10, 0))
                 .Set("_coinsEarned", 5)
                 .Set("_cooldownInSeconds", 60L));
+
+        private static GameNavigation Navigation(string name, string scene, bool checkEnergy) =>
+            Host.Asset<GameNavigation>(name, n => n.Set("_scene", scene).Set("_checkEnergy", checkEnergy));
 
         private static GameEvent Event(string name) => Host.Asset<GameEvent>(name);
 

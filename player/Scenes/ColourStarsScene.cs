@@ -78,7 +78,8 @@ namespace Player.Scenes
             Rings(next.transform, 1.3f, out nextController.Outter, out nextController.Inner, out nextController.Center);
             next.Add<Draggable>(d => d.Set("_model", model));
 
-            EndPanel(assets, assets.ColourStarsScore);
+            Minigame.PauseMenu(assets, false);
+            Minigame.EndPanel(assets, assets.ColourStarsScore);
         }
 
         private static void Rings(Transform parent, float size, out UnityEngine.UI.Image outer, out UnityEngine.UI.Image inner, out UnityEngine.UI.Image center)
@@ -86,36 +87,6 @@ namespace Player.Scenes
             outer = Image(UI("Outer", parent, 0, 0, size, size), "ring-outer", false);
             inner = Image(UI("Inner", parent, 0, 0, size * 0.66f, size * 0.66f), "ring-inner", false);
             center = Image(UI("Center", parent, 0, 0, size * 0.33f, size * 0.33f), "ring-center", false);
-        }
-
-        /// <summary>The end panel every minigame shows: stars and title by tier, score and coins.</summary>
-        public static void EndPanel(GameAssets assets, Assets.Scripts.Minigames.Common.Score.MinigameScore score)
-        {
-            var panel = Obj("EndPanel");
-            panel.Add<Canvas>();
-            var content = UI("Content", panel.transform, 0, 0, 5, 8);
-            Image(content, "end-panel");
-            var title = UI("Title", content.transform, 0, 2.5f, 4, 1).Add<LocalizedTextMesh>(t => t.Set("_string", assets.TitleGameOver));
-            var scoreText = UI("FinalScore", content.transform, 0, 0.5f, 4, 1).Add<TextMeshProUGUI>();
-            var coinsText = UI("Coins", content.transform, 0, -0.5f, 4, 1).Add<TextMeshProUGUI>();
-            MinigameEndComponent.ScoreTier Tier(int n, LocalizedString titleString)
-            {
-                var star = UI($"Star{n}", content.transform, (n - 2) * 1.2f, 1.5f, 1, 1);
-                Image(star, "star");
-                var glow = UI("Glow", star.transform, 0, 0, 1.2f, 1.2f);
-                Image(glow, "star-glow", false);
-                return new MinigameEndComponent.ScoreTier { Title = titleString, Star = star, StarGlow = glow };
-            }
-            panel.Add<MinigameEndComponent>(e => e
-                .Set("_endEvent", assets.MinigameEnd)
-                .Set("_score", score)
-                .Set("_unicornStatus", assets.UnicornStatus)
-                .Set("_title", title)
-                .Set("_scoreText", scoreText)
-                .Set("_coinsText", coinsText)
-                .Set("_tierOne", Tier(1, assets.TitleTierOne))
-                .Set("_tierTwo", Tier(2, assets.TitleTierTwo))
-                .Set("_tierThree", Tier(3, assets.TitleTierThree)));
         }
     }
 }

@@ -36,15 +36,6 @@ namespace Player.Scenes
         public static void Build(GameAssets assets)
         {
             var status = assets.UnicornStatus;
-            Obj("Managers").Add<UnicornGameManager>(m => m
-                .Set("_unicornStatus", status)
-                .Set("_unicornEquipment", assets.UnicornApparel)
-                .Set("_inventory", assets.Inventory)
-                .Set("_unicornDatabase", assets.Database)
-                .Set("_languageOptions", assets.LanguageOptions)
-                .Set("_dataModelPersister", new DataModelPersister().Set("_model", GameAssets.StartingModel())))
-                .gameObject.Add<IAPPurchaseManager>(m => m.Set("_products", new List<IAPProduct> { assets.Coins1, assets.Coins2 }))
-                .gameObject.Add<AdManager>(a => a.Set("_testMode", true).Set("_gameId", "stand-in-app"));
 
             Camera();
             EventSystem();
@@ -114,6 +105,7 @@ namespace Player.Scenes
             var store = FoodStore(assets, canvas);
             SoundButton(assets, UI("Store", panels[0].transform, 290, 0, 100, 100), () => store.SetActive(true));
             var wardrobe = ApparelStore(assets, canvas, unicorn.GetComponent<UnicornEquipment>());
+            LabelButton(assets, "PlayColourStars", panels[3].transform, -270, 0, "Stars", assets.PlayColourStars.Load, 160, 100);
             SoundButton(assets, UI("Wardrobe", panels[2].transform, 290, 0, 100, 100), () => wardrobe.SetActive(true));
             for (int i = 0; i < tabs.Length; i++)
             {
@@ -122,7 +114,6 @@ namespace Player.Scenes
             }
 
             GiftPanel(assets, canvas);
-            PurchaseDialog(assets);
 
             Obj("StatusListener").Add<GameEventListener>(l => l.eventAndResponses = new List<EventAndResponse>
             {
@@ -135,11 +126,6 @@ namespace Player.Scenes
                 Response(assets.SpongeDropped, control.DropSponge),
                 Response(assets.UnicornCleaned, control.UpdateUnicornDirt),
             });
-        }
-
-        private static void SoundButton(GameAssets assets, GameObject go, UnityAction onClick)
-        {
-            Button(go, onClick).onClick.AddPersistentListener(assets.ButtonClick.Play);
         }
 
         private static EventAndResponse Response(GameEvent gameEvent, params UnityAction[] calls) =>
@@ -167,14 +153,6 @@ namespace Player.Scenes
                 .Set("_next", next));
             SoundButton(assets, previous.gameObject, carousel.Previous);
             SoundButton(assets, next.gameObject, carousel.Next);
-        }
-
-        private static GameObject LabelButton(GameAssets assets, string name, Transform parent, float x, float y, string label, UnityAction onClick)
-        {
-            var button = UI(name, parent, x, y, 200, 80);
-            SoundButton(assets, button, onClick);
-            Text(UI("Label", button.transform, 0, 0, 200, 80), label).raycastTarget = false;
-            return button;
         }
 
         /// <summary>
@@ -324,27 +302,6 @@ namespace Player.Scenes
                 controller.Restart();
             });
             canvas.gameObject.Add<DisplayOnAdsReady>(d => d.Set("_target", giftButton));
-        }
-
-        /// <summary>
-        /// The PurchaseManager, kept across scenes: its first child is the dialog that opens when
-        /// the coins are too few, with the item's picture and the two coin packs.
-        /// </summary>
-        private static void PurchaseDialog(GameAssets assets)
-        {
-            var root = Obj("PurchaseManager");
-            root.Add<Canvas>(c => c.sortingOrder = 10);
-            root.transform.localScale = new Vector3(1f / 128, 1f / 128, 1);
-            var dialog = UI("PurchaseDialog", root.transform, 0, 0, 600, 700);
-            Image(dialog, "purchase-dialog");
-            var manager = root.Add<PurchaseManager>(m => m
-                .Set("_unicorn", assets.UnicornStatus)
-                .Set("_image", Image(UI("ItemPicture", dialog.transform, 0, 180, 200, 200), null, false))
-                .Set("_coins1", assets.Coins1)
-                .Set("_coins2", assets.Coins2));
-            LabelButton(assets, "BuyCoins1", dialog.transform, -150, -60, "100 coins", manager.BuyCoins1);
-            LabelButton(assets, "BuyCoins2", dialog.transform, 150, -60, "500 coins", manager.BuyCoins2);
-            LabelButton(assets, "Cancel", dialog.transform, 0, -250, "Cancel", manager.Cancel);
         }
 
         /// <summary>The sponge: a trigger that meets the unicorn's collider while dragged over it.</summary>

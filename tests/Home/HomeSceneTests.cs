@@ -38,9 +38,11 @@ namespace Tests.Home
             var first = Home.Start(data);
 
             UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
+            var copy = new GameObject("Copy").AddComponent<UnicornGameManager>();
             Host.Wait(0.1f);
 
             Assert.True(File.Exists(Path.Combine(data, "PlayerData.dat")));
+            Assert.False(copy);
             Assert.Same(first, Home.Manager);
             Assert.Empty(Host.Errors);
         }

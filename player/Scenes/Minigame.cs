@@ -1,0 +1,85 @@
+using Assets.Scripts.Common.Advertising;
+using Assets.Scripts.Minigames.Common;
+using Assets.Scripts.Minigames.Common.Score;
+using Assets.Scripts.Utils.Localization;
+using TMPro;
+using UnityEngine;
+using static Player.Build;
+
+namespace Player.Scenes
+{
+    /// <summary>
+    /// What every minigame scene holds, laid out in world units: the pause button and panel, and
+    /// the end panel with its replay and home buttons.
+    /// </summary>
+    public static class Minigame
+    {
+        /// <summary>
+        /// The pause button and the pause panel with resume. With events, they raise the
+        /// MinigameController's pause and resume events (time and spawners stop); otherwise a
+        /// MinigamePauseMenuController only freezes time.
+        /// </summary>
+        public static void PauseMenu(GameAssets assets, bool events)
+        {
+            var panel = Obj("PausePanel");
+            panel.Add<Canvas>(c => c.sortingOrder = 3);
+            Image(UI("Paused", panel.transform, 0, 0, 5, 8), "pause-panel");
+            var menu = panel.Add<MinigamePauseMenuController>();
+            LabelButton(assets, "Resume", panel.transform, 0, -1, "Resume", () =>
+            {
+                if (events) assets.MinigameResume.Raise();
+                else menu.Resume();
+                panel.SetActive(false);
+            }, 2.4f, 0.8f);
+            panel.SetActive(false);
+
+            var pause = Obj("Pause");
+            pause.Add<Canvas>(c => c.sortingOrder = 2);
+            LabelButton(assets, "PauseButton", pause.transform, 2.6f, 4.4f, "II", () =>
+            {
+                if (events) assets.MinigamePause.Raise();
+                else menu.Pause();
+                panel.SetActive(true);
+            }, 0.8f, 0.8f);
+        }
+
+        /// <summary>
+        /// The end panel: stars and title by tier, score and coins; replay reloads the minigame
+        /// through the energy check, home goes home and asks for an interstitial.
+        /// </summary>
+        public static void EndPanel(GameAssets assets, MinigameScore score)
+        {
+            var panel = Obj("EndPanel");
+            panel.Add<Canvas>(c => c.sortingOrder = 4);
+            var content = UI("Content", panel.transform, 0, 0, 5, 8);
+            Image(content, "end-panel");
+            var title = UI("Title", content.transform, 0, 2.5f, 4, 1).Add<LocalizedTextMesh>(t => t.Set("_string", assets.TitleGameOver));
+            var scoreText = UI("FinalScore", content.transform, 0, 0.5f, 4, 1).Add<TextMeshProUGUI>();
+            var coinsText = UI("Coins", content.transform, 0, -0.5f, 4, 1).Add<TextMeshProUGUI>();
+            MinigameEndComponent.ScoreTier Tier(int n, LocalizedString titleString)
+            {
+                var star = UI($"Star{n}", content.transform, (n - 2) * 1.2f, 1.5f, 1, 1);
+                Image(star, "star");
+                var glow = UI("Glow", star.transform, 0, 0, 1.2f, 1.2f);
+                Image(glow, "star-glow", false);
+                return new MinigameEndComponent.ScoreTier { Title = titleString, Star = star, StarGlow = glow };
+            }
+            panel.Add<MinigameEndComponent>(e => e
+                .Set("_endEvent", assets.MinigameEnd)
+                .Set("_score", score)
+                .Set("_unicornStatus", assets.UnicornStatus)
+                .Set("_title", title)
+                .Set("_scoreText", scoreText)
+                .Set("_coinsText", coinsText)
+                .Set("_tierOne", Tier(1, assets.TitleTierOne))
+                .Set("_tierTwo", Tier(2, assets.TitleTierTwo))
+                .Set("_tierThree", Tier(3, assets.TitleTierThree)));
+            LabelButton(assets, "Replay", content.transform, -1.2f, -2.5f, "Replay", assets.Replay.Load, 2, 0.8f);
+            LabelButton(assets, "Home", content.transform, 1.2f, -2.5f, "Home", () =>
+            {
+                assets.GoHome.Load();
+                AdManager.Instance.ShowAd();
+            }, 2, 0.8f);
+        }
+    }
+}
