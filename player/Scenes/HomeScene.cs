@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using Anima2D;
 using Assets.Scripts.ApparelStore;
 using Assets.Scripts.Common.Advertising;
-using Assets.Scripts.Common.Purchases;
 using Assets.Scripts.Home;
 using Assets.Scripts.Home.States;
-using Assets.Scripts.IAP;
 using Assets.Scripts.Store;
 using Assets.Scripts.Unicorn.Home;
 using Assets.Scripts.Utils.StateMachineBehaviours;
@@ -22,11 +20,11 @@ using static Player.Build;
 namespace Player.Scenes
 {
     /// <summary>
-    /// The Home scene, the game's first: the managers that live across scenes, the status bars and
-    /// coins, the rooms (Kitchen, Bathroom, Bedroom, Playroom) with Back and Forward, the unicorn,
-    /// the night lamp in the bedroom, the action bar (the food carousel, the sponge) and the quit
-    /// button. The canvas is laid out in screen pixels (720 x 1280) and scaled into the camera's
-    /// world units.
+    /// The Home scene, the game's first: the status bars and coins, the rooms (Kitchen, Bathroom,
+    /// Bedroom, Playroom) with Back and Forward, the unicorn, the night lamp in the bedroom, the
+    /// action bar (the food carousel and store, the sponge, the wardrobe, the games), the gift and
+    /// the quit button. The canvas is laid out in screen pixels (720 x 1280) and scaled into the
+    /// camera's world units.
     /// </summary>
     public static class HomeScene
     {
