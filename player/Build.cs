@@ -1,5 +1,6 @@
 using System;
 using Assets.Scripts.Common.Audio;
+using Assets.Scripts.Utils.Events;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -72,6 +73,17 @@ namespace Player
             SoundButton(assets, button, onClick);
             Text(UI("Label", button.transform, 0, 0, width, height), label).raycastTarget = false;
             return button;
+        }
+
+        /// <summary>A listener entry: the event and the inspector-saved calls it makes.</summary>
+        public static EventAndResponse Response(GameEvent gameEvent, params UnityAction[] calls) =>
+            new EventAndResponse { gameEvent = gameEvent, response = Calls(calls) };
+
+        public static UnityEvent Calls(params UnityAction[] calls)
+        {
+            var unityEvent = new UnityEvent();
+            foreach (var call in calls) unityEvent.AddPersistentListener(call);
+            return unityEvent;
         }
 
         public static Camera Camera(float x = 0, float y = 0, float size = 5f)

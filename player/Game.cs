@@ -30,6 +30,7 @@ namespace Player
             Assets = new GameAssets();
             Host.Scenes["Home"] = () => HomeScene.Build(Assets);
             Host.Scenes["ColourStars"] = () => ColourStarsScene.Build(Assets);
+            Host.Scenes["FruitCatcher"] = () => FruitCatcherScene.Build(Assets);
             Host.Build(() => Managers.Build(Assets));
             Host.LoadScene(scene);
             Host.Wait(1f);

@@ -7,6 +7,7 @@ using Assets.Scripts.Home.Command;
 using Assets.Scripts.Home.States;
 using Assets.Scripts.IAP;
 using Assets.Scripts.Minigames.Common.Score;
+using Assets.Scripts.Minigames.Common.Timer;
 using Assets.Scripts.Unicorn;
 using Assets.Scripts.Unicorn.Apparel;
 using Assets.Scripts.Unicorn.DataModel;
@@ -59,8 +60,13 @@ namespace Player
         public readonly GameNavigation GoHome = Navigation("GoHome", "Home", false);
         public readonly GameNavigation Replay = Navigation("Replay", "", false);
         public readonly GameNavigation PlayColourStars = Navigation("PlayColourStars", "ColourStars", true);
+        public readonly GameNavigation PlayFruitCatcher = Navigation("PlayFruitCatcher", "FruitCatcher", true);
 
         public readonly MinigameScore ColourStarsScore = Score("ColourStarsScore", 10, 50, 150, 300);
+        public readonly MinigameScore FruitCatcherScore = Score("FruitCatcherScore", 2, 10, 20, 30);
+        public readonly MinigameTimer FruitCatcherTimer;
+        public readonly GameEvent FruitCaught = Event("FruitCaught");
+        public readonly GameEvent BombCaught = Event("BombCaught");
 
         public readonly UnicornStatus UnicornStatus;
         public readonly ConsumeItem ConsumeItem;
@@ -108,6 +114,7 @@ namespace Player
                     .Set("_timeInSecondsToRestoreEnergyWhileSleeping", 60L)
                     .Set("_energyRestoredPerSecond", 0.1f);
             });
+            FruitCatcherTimer = Host.Asset<MinigameTimer>("FruitCatcherTimer", t => t.Set("_time", 30).Set("_endGameEvent", MinigameEnd));
             ConsumeItem = Host.Asset<ConsumeItem>("ConsumeItem", c => c.Set("_unicorn", UnicornStatus));
             Clean = Host.Asset<AddSecondaryStats>("Clean", c => c.Set("_unicorn", UnicornStatus).Set("_hygiene", 25f));
             Pat = Host.Asset<AddSecondaryStats>("Pat", c => c.Set("_unicorn", UnicornStatus).Set("_pat", 20f));

@@ -75,10 +75,9 @@ namespace Player
                     Host.Wait(N(w[1]));
                     return true;
                 case "click":
-                    Host.Click(new Vector2(N(w[1]), N(w[2])));
-                    return true;
                 case "touch":
-                    Host.Click(new Vector2(N(w[1]), N(w[2])), true);
+                    Host.Click(new Vector2(N(w[1]), N(w[2])), w[0] == "touch");
+                    Host.Frame(Host.FrameTime);
                     return true;
                 case "swipe":
                     Host.Swipe(new Vector2(N(w[1]), N(w[2])), new Vector2(N(w[3]), N(w[4])));

@@ -32,7 +32,7 @@ namespace Player
             {
                 if (name != null && !path.Split('/').Contains(name) && !path.EndsWith("/" + name)) continue;
                 var description = Describe(go);
-                if (description.Contains("  ") && OnScreen(go.transform.position)) lines[path] = description;
+                if (description.Contains("  ") && OnScreen(Position(go))) lines[path] = description;
             }
             if (name == null && GoogleMobileAds.Api.MobileAds.InterstitialsShown > 0) lines["Ads"] = $"interstitials shown {GoogleMobileAds.Api.MobileAds.InterstitialsShown}";
             return lines;
@@ -73,9 +73,18 @@ namespace Player
             return position.x >= min.x - 0.01f && position.x <= max.x + 0.01f && position.y >= min.y - 0.01f && position.y <= max.y + 0.01f;
         }
 
+        /// <summary>The world position; under a screen-space overlay canvas a position is in screen pixels.</summary>
+        private static Vector3 Position(GameObject go)
+        {
+            var t = go.transform;
+            while (t != null && !t.GetComponent<Canvas>()) t = t.parent;
+            var canvas = t?.GetComponent<Canvas>();
+            return canvas && canvas.renderMode == RenderMode.ScreenSpaceOverlay && Camera.main ? Camera.main.ScreenToWorldPoint(go.transform.position) : go.transform.position;
+        }
+
         public static string Describe(GameObject go)
         {
-            var p = go.transform.position;
+            var p = Position(go);
             var parts = new List<string> { $"@({F(p.x)}, {F(p.y)})" };
             foreach (var c in go.GetComponents<Component>())
             {

@@ -103,7 +103,8 @@ namespace Player.Scenes
             var store = FoodStore(assets, canvas);
             SoundButton(assets, UI("Store", panels[0].transform, 290, 0, 100, 100), () => store.SetActive(true));
             var wardrobe = ApparelStore(assets, canvas, unicorn.GetComponent<UnicornEquipment>());
-            LabelButton(assets, "PlayColourStars", panels[3].transform, -270, 0, "Stars", assets.PlayColourStars.Load, 160, 100);
+            LabelButton(assets, "PlayColourStars", panels[3].transform, -300, 0, "Stars", assets.PlayColourStars.Load, 110, 100);
+            LabelButton(assets, "PlayFruitCatcher", panels[3].transform, -180, 0, "Fruit", assets.PlayFruitCatcher.Load, 110, 100);
             SoundButton(assets, UI("Wardrobe", panels[2].transform, 290, 0, 100, 100), () => wardrobe.SetActive(true));
             for (int i = 0; i < tabs.Length; i++)
             {
@@ -124,16 +125,6 @@ namespace Player.Scenes
                 Response(assets.SpongeDropped, control.DropSponge),
                 Response(assets.UnicornCleaned, control.UpdateUnicornDirt),
             });
-        }
-
-        private static EventAndResponse Response(GameEvent gameEvent, params UnityAction[] calls) =>
-            new EventAndResponse { gameEvent = gameEvent, response = Calls(calls) };
-
-        private static UnityEvent Calls(params UnityAction[] calls)
-        {
-            var unityEvent = new UnityEvent();
-            foreach (var call in calls) unityEvent.AddPersistentListener(call);
-            return unityEvent;
         }
 
         /// <summary>The food carousel: the current food, dragged onto the unicorn, between its neighbours' buttons.</summary>

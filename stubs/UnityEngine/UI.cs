@@ -46,9 +46,13 @@ namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
+    /// <summary>
+    /// A canvas in world space unless the host sets another mode; under a ScreenSpaceOverlay
+    /// canvas, positions are screen pixels, as in Unity.
+    /// </summary>
     public class Canvas : Behaviour
     {
-        [field: SerializeField] public RenderMode renderMode { get; set; }
+        [field: SerializeField] public RenderMode renderMode { get; set; } = RenderMode.WorldSpace;
         [field: SerializeField] public int sortingOrder { get; set; }
     }
 
