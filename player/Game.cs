@@ -31,6 +31,7 @@ namespace Player
             Host.Scenes["Home"] = () => HomeScene.Build(Assets);
             Host.Scenes["ColourStars"] = () => ColourStarsScene.Build(Assets);
             Host.Scenes["FruitCatcher"] = () => FruitCatcherScene.Build(Assets);
+            Host.Scenes["CakeStack"] = () => CakeStackScene.Build(Assets);
             Host.Build(() => Managers.Build(Assets));
             Host.LoadScene(scene);
             Host.Wait(1f);

@@ -61,12 +61,16 @@ namespace Player
         public readonly GameNavigation Replay = Navigation("Replay", "", false);
         public readonly GameNavigation PlayColourStars = Navigation("PlayColourStars", "ColourStars", true);
         public readonly GameNavigation PlayFruitCatcher = Navigation("PlayFruitCatcher", "FruitCatcher", true);
+        public readonly GameNavigation PlayCakeStack = Navigation("PlayCakeStack", "CakeStack", true);
 
         public readonly MinigameScore ColourStarsScore = Score("ColourStarsScore", 10, 50, 150, 300);
         public readonly MinigameScore FruitCatcherScore = Score("FruitCatcherScore", 2, 10, 20, 30);
         public readonly MinigameTimer FruitCatcherTimer;
         public readonly GameEvent FruitCaught = Event("FruitCaught");
         public readonly GameEvent BombCaught = Event("BombCaught");
+        public readonly MinigameScore CakeStackScore = Score("CakeStackScore", 1, 5, 15, 30);
+        public readonly GameEvent CakeStackPerfect = Event("CakeStackPerfect");
+        public readonly SoundEffectCommand Perfect = Sound("Perfect", "perfect");
 
         public readonly UnicornStatus UnicornStatus;
         public readonly ConsumeItem ConsumeItem;

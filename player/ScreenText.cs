@@ -14,7 +14,11 @@ namespace Player
     /// </summary>
     public static class ScreenText
     {
-        private static string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
+        private static string F(float f)
+        {
+            var text = f.ToString("0.##", CultureInfo.InvariantCulture);
+            return text == "-0" ? "0" : text;
+        }
 
         private static readonly Dictionary<Color, string> ColorNames = new Dictionary<Color, string>
         {
@@ -105,6 +109,7 @@ namespace Player
                         break;
                     case SpriteRenderer sr:
                         if (sr.sprite) parts.Add($"sprite {sr.sprite.name}");
+                        if (sr.size != Vector2.one) parts.Add($"size {F(sr.size.x)}x{F(sr.size.y)}");
                         if (sr.color != Color.white) parts.Add($"color {Name(sr.color)}");
                         break;
                     case SpriteMeshInstance mesh:

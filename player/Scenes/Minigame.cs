@@ -10,7 +10,7 @@ namespace Player.Scenes
 {
     /// <summary>
     /// What every minigame scene holds, laid out in world units: the pause button and panel, and
-    /// the end panel with its replay and home buttons.
+    /// the end panel with its replay and home buttons. Where the camera moves, they are its children.
     /// </summary>
     public static class Minigame
     {
@@ -19,9 +19,9 @@ namespace Player.Scenes
         /// MinigameController's pause and resume events (time and spawners stop); otherwise a
         /// MinigamePauseMenuController only freezes time.
         /// </summary>
-        public static void PauseMenu(GameAssets assets, bool events)
+        public static void PauseMenu(GameAssets assets, bool events, Transform camera = null)
         {
-            var panel = Obj("PausePanel");
+            var panel = Obj("PausePanel", camera);
             panel.Add<Canvas>(c => c.sortingOrder = 3);
             Image(UI("Paused", panel.transform, 0, 0, 5, 8), "pause-panel");
             var menu = panel.Add<MinigamePauseMenuController>();
@@ -33,7 +33,7 @@ namespace Player.Scenes
             }, 2.4f, 0.8f);
             panel.SetActive(false);
 
-            var pause = Obj("Pause");
+            var pause = Obj("Pause", camera);
             pause.Add<Canvas>(c => c.sortingOrder = 2);
             LabelButton(assets, "PauseButton", pause.transform, 2.6f, 4.4f, "II", () =>
             {
@@ -47,9 +47,9 @@ namespace Player.Scenes
         /// The end panel: stars and title by tier, score and coins; replay reloads the minigame
         /// through the energy check, home goes home and asks for an interstitial.
         /// </summary>
-        public static void EndPanel(GameAssets assets, MinigameScore score)
+        public static void EndPanel(GameAssets assets, MinigameScore score, Transform camera = null)
         {
-            var panel = Obj("EndPanel");
+            var panel = Obj("EndPanel", camera);
             panel.Add<Canvas>(c => c.sortingOrder = 4);
             var content = UI("Content", panel.transform, 0, 0, 5, 8);
             Image(content, "end-panel");
