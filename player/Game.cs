@@ -32,6 +32,7 @@ namespace Player
             Host.Scenes["ColourStars"] = () => ColourStarsScene.Build(Assets);
             Host.Scenes["FruitCatcher"] = () => FruitCatcherScene.Build(Assets);
             Host.Scenes["CakeStack"] = () => CakeStackScene.Build(Assets);
+            Host.Scenes["InfiniteClimber"] = () => InfiniteClimberScene.Build(Assets);
             Host.Build(() => Managers.Build(Assets));
             Host.LoadScene(scene);
             Host.Wait(1f);

@@ -62,6 +62,7 @@ namespace Player
         public readonly GameNavigation PlayColourStars = Navigation("PlayColourStars", "ColourStars", true);
         public readonly GameNavigation PlayFruitCatcher = Navigation("PlayFruitCatcher", "FruitCatcher", true);
         public readonly GameNavigation PlayCakeStack = Navigation("PlayCakeStack", "CakeStack", true);
+        public readonly GameNavigation PlayInfiniteClimber = Navigation("PlayInfiniteClimber", "InfiniteClimber", true);
 
         public readonly MinigameScore ColourStarsScore = Score("ColourStarsScore", 10, 50, 150, 300);
         public readonly MinigameScore FruitCatcherScore = Score("FruitCatcherScore", 2, 10, 20, 30);
@@ -71,6 +72,7 @@ namespace Player
         public readonly MinigameScore CakeStackScore = Score("CakeStackScore", 1, 5, 15, 30);
         public readonly GameEvent CakeStackPerfect = Event("CakeStackPerfect");
         public readonly SoundEffectCommand Perfect = Sound("Perfect", "perfect");
+        public readonly MinigameScore InfiniteClimberScore = Score("InfiniteClimberScore", 1, 10, 25, 50);
 
         public readonly UnicornStatus UnicornStatus;
         public readonly ConsumeItem ConsumeItem;

@@ -1,0 +1,71 @@
+using Assets.Scripts.Minigames.Common;
+using Assets.Scripts.Minigames.Common.Score;
+using Assets.Scripts.Minigames.InfiniteClimber;
+using TMPro;
+using UnityEngine;
+using static Player.Build;
+
+namespace Player.Scenes
+{
+    /// <summary>
+    /// The InfiniteClimber scene, in world units: levels of platforms two units apart, at x -2 and
+    /// 2 above the game manager, some with bombs; the unicorn starts on the ground below the first
+    /// level and jumps up one level a tap, with the camera following.
+    /// </summary>
+    public static class InfiniteClimberScene
+    {
+        public const float FirstLevelY = -2f;
+        public const int LevelHeight = 2;
+
+        public static void Build(GameAssets assets)
+        {
+            var camera = Camera();
+            EventSystem();
+            Audio();
+
+            var unicorn = Obj("Unicorn", null, 2, FirstLevelY - LevelHeight + 0.5f);
+            unicorn.Add<SpriteRenderer>(r => r.sprite = new Sprite("unicorn"));
+            unicorn.Add<Animator>();
+            var controller = unicorn.Add<UnicornController>(u => u.Set("_animationDuration", 0.4f).Set("_fallTimeInSeconds", 1f).Set("_fallSpeed", 0.2f));
+            var follow = camera.gameObject.Add<FollowCameraBehaviour>(f =>
+            {
+                f.ObjectToFollow = unicorn;
+                f.Smooth = 0.1f;
+            });
+
+            var platform = Host.Prefab("Platform");
+            platform.Add<SpriteRenderer>(r => r.sprite = new Sprite("platform"));
+            var bomb = Host.Prefab("Bomb");
+            bomb.Add<SpriteRenderer>(r => r.sprite = new Sprite("bomb"));
+            bomb.Add<Spawned>();
+            var explosion = Obj("Explosion", null, 0, -20).Add<Animator>();
+
+            var manager = Obj("GameManager", null, 0, FirstLevelY);
+            manager.Add<MinigameController>(c => c
+                .Set("_startEvent", assets.MinigameStart)
+                .Set("_endEvent", assets.MinigameEnd)
+                .Set("_pauseEvent", assets.MinigamePause)
+                .Set("_resumeEvent", assets.MinigameResume));
+            var bombs = manager.Add<Spawner>(s => s.Set("_prefab", bomb));
+            manager.Add<InfiniteClimberGameManager>(m =>
+            {
+                m._levelHeight = LevelHeight;
+                m._platformPool = new PlatformPool { _prefab = platform };
+                m.Set("_chances", new InfiniteClimberGameManager.PlatformChances { PlatformChance = 0.6f, BombChance = 0.4f })
+                    .Set("_unicorn", controller)
+                    .Set("_score", assets.InfiniteClimberScore)
+                    .Set("_levelsAhead", 8)
+                    .Set("_levelDifferenceForDispose", 2)
+                    .Set("_followCamera", follow)
+                    .Set("_bombSpawner", bombs)
+                    .Set("_explosionAnimation", explosion);
+            });
+
+            var canvas = Obj("Canvas", camera.transform).Add<Canvas>().transform;
+            UI("Score", canvas, -1.8f, 4.4f, 1.5f, 0.8f).Add<TextMeshProUGUI>().gameObject.Add<MinigameScoreComponent>(s => s.Set("_score", assets.InfiniteClimberScore));
+
+            Minigame.PauseMenu(assets, false, camera.transform);
+            Minigame.EndPanel(assets, assets.InfiniteClimberScore, camera.transform);
+        }
+    }
+}
