@@ -33,6 +33,7 @@ namespace Player
             Host.Scenes["FruitCatcher"] = () => FruitCatcherScene.Build(Assets);
             Host.Scenes["CakeStack"] = () => CakeStackScene.Build(Assets);
             Host.Scenes["InfiniteClimber"] = () => InfiniteClimberScene.Build(Assets);
+            Host.Scenes["PianoTiles"] = () => PianoTilesScene.Build(Assets);
             Host.Build(() => Managers.Build(Assets));
             Host.LoadScene(scene);
             Host.Wait(1f);

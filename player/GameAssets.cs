@@ -63,6 +63,7 @@ namespace Player
         public readonly GameNavigation PlayFruitCatcher = Navigation("PlayFruitCatcher", "FruitCatcher", true);
         public readonly GameNavigation PlayCakeStack = Navigation("PlayCakeStack", "CakeStack", true);
         public readonly GameNavigation PlayInfiniteClimber = Navigation("PlayInfiniteClimber", "InfiniteClimber", true);
+        public readonly GameNavigation PlayPianoTiles = Navigation("PlayPianoTiles", "PianoTiles", true);
 
         public readonly MinigameScore ColourStarsScore = Score("ColourStarsScore", 10, 50, 150, 300);
         public readonly MinigameScore FruitCatcherScore = Score("FruitCatcherScore", 2, 10, 20, 30);
@@ -73,6 +74,10 @@ namespace Player
         public readonly GameEvent CakeStackPerfect = Event("CakeStackPerfect");
         public readonly SoundEffectCommand Perfect = Sound("Perfect", "perfect");
         public readonly MinigameScore InfiniteClimberScore = Score("InfiniteClimberScore", 1, 10, 25, 50);
+        public readonly MinigameScore PianoTilesScore = Score("PianoTilesScore", 2, 20, 40, 60);
+        public readonly GameEvent MinigameTimeElapsed = Event("MinigameTimeElapsed");
+        public readonly GameEvent PianoTileClicked = Event("PianoTileClicked");
+        public readonly GameEvent PianoTileBonus = Event("PianoTileBonus");
 
         public readonly UnicornStatus UnicornStatus;
         public readonly ConsumeItem ConsumeItem;
