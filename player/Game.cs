@@ -34,6 +34,7 @@ namespace Player
             Host.Scenes["CakeStack"] = () => CakeStackScene.Build(Assets);
             Host.Scenes["InfiniteClimber"] = () => InfiniteClimberScene.Build(Assets);
             Host.Scenes["PianoTiles"] = () => PianoTilesScene.Build(Assets);
+            Host.Scenes["TetrisTower"] = () => TetrisTowerScene.Build(Assets);
             Host.Build(() => Managers.Build(Assets));
             Host.LoadScene(scene);
             Host.Wait(1f);

@@ -64,6 +64,7 @@ namespace Player
         public readonly GameNavigation PlayCakeStack = Navigation("PlayCakeStack", "CakeStack", true);
         public readonly GameNavigation PlayInfiniteClimber = Navigation("PlayInfiniteClimber", "InfiniteClimber", true);
         public readonly GameNavigation PlayPianoTiles = Navigation("PlayPianoTiles", "PianoTiles", true);
+        public readonly GameNavigation PlayTetrisTower = Navigation("PlayTetrisTower", "TetrisTower", true);
 
         public readonly MinigameScore ColourStarsScore = Score("ColourStarsScore", 10, 50, 150, 300);
         public readonly MinigameScore FruitCatcherScore = Score("FruitCatcherScore", 2, 10, 20, 30);
@@ -78,6 +79,9 @@ namespace Player
         public readonly GameEvent MinigameTimeElapsed = Event("MinigameTimeElapsed");
         public readonly GameEvent PianoTileClicked = Event("PianoTileClicked");
         public readonly GameEvent PianoTileBonus = Event("PianoTileBonus");
+        public readonly GameEvent Landed = Event("Landed");
+        public readonly GameEvent Lost = Event("Lost");
+        public readonly GameEvent TetrisGameOver = Event("TetrisGameOver");
 
         public readonly UnicornStatus UnicornStatus;
         public readonly ConsumeItem ConsumeItem;
@@ -271,7 +275,7 @@ namespace Player
         private static SoundEffectCommand Sound(string name, string clip) =>
             Host.Asset<SoundEffectCommand>(name, s => s._clip = new AudioClip(clip));
 
-        private static MinigameScore Score(string name, int coinDivisor, int one, int two, int three) =>
+        public static MinigameScore Score(string name, int coinDivisor, int one, int two, int three) =>
             Host.Asset<MinigameScore>(name, s => s
                 .Set("_scoreToCoinDivisor", coinDivisor)
                 .Set("_scoreTierOne", new MinigameScore.ScoreTier().Set("_score", one))

@@ -90,6 +90,8 @@ namespace Player
         {
             var p = Position(go);
             var parts = new List<string> { $"@({F(p.x)}, {F(p.y)})" };
+            var turned = go.transform.rotation.eulerAngles.z;
+            if (turned != 0) parts.Add($"turned {F(turned)}");
             foreach (var c in go.GetComponents<Component>())
             {
                 switch (c)

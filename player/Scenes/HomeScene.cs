@@ -108,6 +108,7 @@ namespace Player.Scenes
             LabelButton(assets, "PlayCakeStack", panels[3].transform, -60, 0, "Cake", assets.PlayCakeStack.Load, 110, 100);
             LabelButton(assets, "PlayInfiniteClimber", panels[3].transform, 60, 0, "Climb", assets.PlayInfiniteClimber.Load, 110, 100);
             LabelButton(assets, "PlayPianoTiles", panels[3].transform, 180, 0, "Piano", assets.PlayPianoTiles.Load, 110, 100);
+            LabelButton(assets, "PlayTetrisTower", panels[3].transform, 300, 0, "Tower", assets.PlayTetrisTower.Load, 110, 100);
             SoundButton(assets, UI("Wardrobe", panels[2].transform, 290, 0, 100, 100), () => wardrobe.SetActive(true));
             for (int i = 0; i < tabs.Length; i++)
             {

@@ -1,6 +1,8 @@
-// Stand-in for Unity's 2D physics, kept plain: box colliders, bodies that move by their velocity
-// each fixed step (no gravity, no contact response), and collision or trigger messages when two
-// colliders start to overlap. Written for this project; not Unity's code.
+// Stand-in for Unity's 2D physics, kept plain: box colliders (turned with their object about z),
+// bodies that move by their velocity each fixed step (no gravity, no contact response), and
+// collision or trigger messages when two colliders start to overlap. Written for this project;
+// not Unity's code.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -30,13 +32,18 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The box around the collider, turned with the object's rotation about z.</summary>
         public Bounds bounds
         {
             get
             {
                 var s = transform.lossyScale;
-                var center = transform.position + Vector3.Scale(s, offset);
-                return new Bounds(center, new Vector3(Mathf.Abs(LocalSize.x * s.x), Mathf.Abs(LocalSize.y * s.y), 0));
+                var angle = transform.rotation.eulerAngles.z * Math.PI / 180;
+                float cos = (float)Math.Cos(angle), sin = (float)Math.Sin(angle);
+                var o = Vector3.Scale(s, offset);
+                var center = transform.position + new Vector3(o.x * cos - o.y * sin, o.x * sin + o.y * cos, 0);
+                float w = Mathf.Abs(LocalSize.x * s.x), h = Mathf.Abs(LocalSize.y * s.y);
+                return new Bounds(center, new Vector3(Mathf.Abs(w * cos) + Mathf.Abs(h * sin), Mathf.Abs(w * sin) + Mathf.Abs(h * cos), 0));
             }
         }
     }

@@ -27,6 +27,7 @@ namespace Tests.Minigames
         {
             var spawned = Host.LiveComponents().OfType<T>().Single().Spawn();
             spawned.transform.position = new Vector2(x, y);
+            spawned.transform.rotation = Quaternion.identity;
             return spawned;
         }
 
