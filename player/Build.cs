@@ -94,7 +94,12 @@ namespace Player
             return go.Add<Camera>(c => c.orthographicSize = size);
         }
 
-        public static void EventSystem() => Obj("EventSystem").Add<UnityEngine.EventSystems.EventSystem>();
+        /// <summary>The EventSystem, its drag threshold adapted to the screen's density.</summary>
+        public static void EventSystem()
+        {
+            var events = Obj("EventSystem").Add<UnityEngine.EventSystems.EventSystem>();
+            events.gameObject.Add<Assets.Scripts.Utils.AdaptiveEventSystemDragThreshold>(a => a.Set("_eventSystem", events));
+        }
 
         /// <summary>The AudioManager with its music and sound sources.</summary>
         public static AudioManager Audio()

@@ -167,10 +167,13 @@ namespace Player
                 Food("juice", 10, 5, 5, 10),
                 Food("energy-potion", 30, 0, 0, 50),
             };
-            return Host.Asset<UnicornDatabase>("UnicornDatabase", d => d
-                .Set("_apparels", apparels)
-                .Set("_apparelColors", new[] { white, pink, purple, blue, gold })
-                .Set("_items", items));
+            // As the editor does: the assets sit in Resources and the database gathers them.
+            Host.Resources.AddRange(apparels);
+            Host.Resources.AddRange(new[] { white, pink, purple, blue, gold });
+            Host.Resources.AddRange(items);
+            var database = Host.Asset<UnicornDatabase>("UnicornDatabase");
+            database.RebuildDatabase();
+            return database;
         }
 
         public Consumable Item(string id) => Database.Items.Single(i => i.Id == id);

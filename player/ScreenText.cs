@@ -90,8 +90,11 @@ namespace Player
         {
             var p = Position(go);
             var parts = new List<string> { $"@({F(p.x)}, {F(p.y)})" };
-            var turned = go.transform.rotation.eulerAngles.z;
-            if (turned != 0) parts.Add($"turned {F(turned)}");
+            var rotation = go.transform.localRotation.eulerAngles;
+            if (rotation.y == 180) parts.Add("flipped");
+            if (rotation.z != 0) parts.Add($"turned {F(rotation.z)}");
+            var scale = go.transform.localScale.x;
+            if (scale != 1 && (go.GetComponent<Graphic>() || go.GetComponent<Renderer>())) parts.Add($"scale {F(scale)}");
             foreach (var c in go.GetComponents<Component>())
             {
                 switch (c)
@@ -111,6 +114,7 @@ namespace Player
                         break;
                     case SpriteRenderer sr:
                         if (sr.sprite) parts.Add($"sprite {sr.sprite.name}");
+                        if (sr.material.mainTextureOffset != Vector2.zero) parts.Add($"texture offset ({F(sr.material.mainTextureOffset.x)}, {F(sr.material.mainTextureOffset.y)})");
                         if (sr.size != Vector2.one) parts.Add($"size {F(sr.size.x)}x{F(sr.size.y)}");
                         if (sr.color != Color.white) parts.Add($"color {Name(sr.color)}");
                         break;
@@ -136,6 +140,24 @@ namespace Player
                         break;
                     case Camera _:
                         parts.Add("camera");
+                        break;
+                    case MeshRenderer mesh:
+                        parts.Add($"sorting {mesh.sortingLayerName} {mesh.sortingOrder}");
+                        break;
+                    case UnityEngine.EventSystems.EventSystem events:
+                        parts.Add($"drag threshold {events.pixelDragThreshold}");
+                        break;
+                    case Assets.Scripts.Utils.Overlay.OverlayCanvas _:
+                        parts.Add("[overlay]");
+                        break;
+                    case Ik2D ik:
+                        if (ik.Solved) parts.Add("ik solved");
+                        break;
+                    case Bone2D _:
+                        parts.Add("bone");
+                        break;
+                    case Control _:
+                        parts.Add("control");
                         break;
                 }
             }

@@ -26,6 +26,14 @@ namespace Player.Scenes
             EventSystem();
             Audio();
 
+            // The background: a sky texture scrolling by itself, and a strip of hills that cycles
+            // with the basket's moves.
+            Obj("Sky", null, 0, 2).Add<SpriteRenderer>(r => r.sprite = new Sprite("sky")).gameObject.Add<TextureParallaxView>(t => t.Set("_scrollSpeed", 0.02f));
+            var hills = Obj("Hills", null, -3.75f, -2.5f);
+            var hillSprites = new List<SpriteRenderer>();
+            for (int i = 0; i < 3; i++) hillSprites.Add(Obj("Hill" + (i + 1), hills.transform).Add<SpriteRenderer>(r => r.sprite = new Sprite("hill", 2.5f, 1)));
+            hills.Add<SpriteCycle>(c => c.spriteRenderers = hillSprites);
+
             var canvas = Obj("Canvas").Add<Canvas>().transform;
             var countdown = UI("Countdown", canvas, 0, 0, 2, 2).Add<TextMeshProUGUI>();
             UI("Score", canvas, -1.8f, 4.4f, 1.5f, 0.8f).Add<TextMeshProUGUI>().gameObject.Add<MinigameScoreComponent>(s => s.Set("_score", assets.FruitCatcherScore));
@@ -40,6 +48,11 @@ namespace Player.Scenes
                 c.offset = new Vector2(0, 0.4f);
             });
             basket.Add<BasketSwipeController>();
+            hills.Add<SpriteCycleParallax>(p =>
+            {
+                p.target = basket.transform;
+                p.factor = new Vector2(0.5f, 0.65f);
+            });
             var bottom = Obj("Bottom", basket.transform, 0, -0.2f);
             bottom.tag = "BasketBottom";
             bottom.Add<BoxCollider2D>(c => c.size = new Vector2(1.4f, 0.3f));

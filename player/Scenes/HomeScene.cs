@@ -9,6 +9,7 @@ using Assets.Scripts.Unicorn.Home;
 using Assets.Scripts.Utils.StateMachineBehaviours;
 using Assets.Scripts.Unicorn;
 using Assets.Scripts.Unicorn.Apparel.Equipment;
+using Assets.Scripts.Utils;
 using Assets.Scripts.Utils.Events;
 using Assets.Scripts.Utils.Localization;
 using TMPro;
@@ -263,6 +264,7 @@ namespace Player.Scenes
             Text(instructions, "Watch a video to get a gift!");
             var loader = UI("Loader", panel.transform, 0, 0, 120, 120);
             Image(loader, "loader", false);
+            loader.Add<Rotate>();
             loader.SetActive(false);
             var error = UI("ErrorMessage", panel.transform, 0, -200, 600, 100);
             Text(error, "No video right now. Try again later.");
@@ -289,6 +291,7 @@ namespace Player.Scenes
             panel.SetActive(false);
 
             var giftButton = UI("GiftButton", canvas, 300, 380, 100, 100);
+            giftButton.Add<PulseScale>(p => p.Set("_stopOnMouseOver", true));
             SoundButton(assets, giftButton, () =>
             {
                 panel.SetActive(true);
@@ -363,6 +366,20 @@ namespace Player.Scenes
                 .Set("_status", status)
                 .Set("_mouseOverCooldownInSeconds", 1f)
                 .Set("_animator", animator));
+            unicorn.Add<CharacterMotion>();
+
+            // The rig: bones the meshes hang on, solved in order by the IK group, and the head's
+            // control, which sits on its bone; a shadow follows the unicorn.
+            var headBone = Obj("HeadBone", unicorn.transform, 0.8f, 1f).Add<Bone2D>();
+            Obj("TailBone", unicorn.transform, -1.2f, 0.2f).Add<Bone2D>();
+            var ik = new List<Ik2D> { Obj("HeadIk", unicorn.transform).Add<Ik2D>(), Obj("TailIk", unicorn.transform).Add<Ik2D>() };
+            unicorn.Add<IkGroup>(g => g.Set("m_IkComponents", ik));
+            Obj("HeadControl", unicorn.transform).Add<Control>(c => c.Set("m_BoneTransform", headBone.transform));
+            Obj("Shadow").Add<SpriteRenderer>(r => r.sprite = new Sprite("shadow")).gameObject.Add<Follow>(f =>
+            {
+                f.target = unicorn.transform;
+                f.offset = new Vector3(0, -1.6f, 0);
+            });
             return unicorn;
         }
 

@@ -61,6 +61,33 @@ namespace Player.Scenes
                     .Set("_explosionAnimation", explosion);
             });
 
+            // The sky: a background that rises slower than the camera and starts over, stars that
+            // slip down as the camera climbs, clouds drifting across the view.
+            Obj("Background").Add<SpriteRenderer>(r => r.sprite = new Sprite("sky")).gameObject.Add<CircularBackgroundCamera>(b =>
+            {
+                b.MainCamera = camera;
+                b.Speed = 0.1f;
+                b.TopLimit = 10;
+                b.ParallaxAmount = 0.5f;
+            });
+            var stars = Obj("Stars", camera.transform);
+            for (int i = 0; i < 3; i++) Obj("Star" + (i + 1), stars.transform, -2 + 2 * i, 1 + i).Add<SpriteRenderer>(r => r.sprite = new Sprite("star"));
+            stars.Add<Parallaxing>(p =>
+            {
+                p.Speed = 0.1f;
+                p.parallaxThreshold = 0.5f;
+            });
+            Obj("Clouds", camera.transform).Add<CloudGenerator>(c =>
+            {
+                c.StartAmount = 3;
+                c.FinalAmount = 5;
+                c.width = 6;
+                c.height = 10;
+                c.AreaTolerance = new Vector2(0.5f, 0.5f);
+                c.CloudsSettings = new CloudGenerator.CloudSettings { CloudSprites = new[] { new Sprite("cloud-1"), new Sprite("cloud-2") }, Color = Color.white, Speed = 0.5f, SortingLayer = "Background" };
+            });
+            camera.gameObject.Add<Assets.Scripts.Utils.ParallaxCamera>(p => p.Set("_isVertical", true).Set("_speed", 0.5f));
+
             var canvas = Obj("Canvas", camera.transform).Add<Canvas>().transform;
             UI("Score", canvas, -1.8f, 4.4f, 1.5f, 0.8f).Add<TextMeshProUGUI>().gameObject.Add<MinigameScoreComponent>(s => s.Set("_score", assets.InfiniteClimberScore));
 

@@ -4,6 +4,7 @@ using Assets.Scripts.Common.Advertising;
 using Assets.Scripts.Common.Purchases;
 using Assets.Scripts.IAP;
 using Assets.Scripts.Unicorn;
+using Assets.Scripts.Utils.Overlay;
 using UnityEngine;
 using static Player.Build;
 
@@ -12,8 +13,8 @@ namespace Player.Scenes
     /// <summary>
     /// The managers that live across scenes, built once before the first scene as a boot scene
     /// would: the UnicornGameManager (save and status), billing and ads, the purchase dialog, the
-    /// energy check with its dialog, and the scene router with its transition. Their dialogs are
-    /// laid out in screen pixels like Home's canvas.
+    /// energy check with its dialog, and the scene router with its transition: the overlay
+    /// canvases. Their dialogs are laid out in screen pixels like Home's canvas.
     /// </summary>
     public static class Managers
     {
@@ -37,6 +38,7 @@ namespace Player.Scenes
         {
             var go = Obj(root);
             go.Add<Canvas>(c => c.sortingOrder = sortingOrder);
+            go.Add<OverlayCanvas>();
             go.transform.localScale = new Vector3(1f / 128, 1f / 128, 1);
             var dialog = UI(name, go.transform, 0, 0, 600, 700);
             Image(dialog, sprite);
@@ -93,6 +95,7 @@ namespace Player.Scenes
                 State("Idle", null, null), State("Leave", "SceneTransitionLeave", null), State("Enter", "SceneTransitionEnter", "Idle"),
             });
             var router = Obj("SceneRouter");
+            router.Add<OverlayCanvas>();
             router.Add<Animator>(a => a.runtimeAnimatorController = controller);
             router.Add<SceneRouter>();
         }

@@ -2,6 +2,7 @@ using Assets.Scripts.Common.Advertising;
 using Assets.Scripts.Minigames.Common;
 using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Utils.Localization;
+using Assets.Scripts.Utils.Modal;
 using TMPro;
 using UnityEngine;
 using static Player.Build;
@@ -15,31 +16,35 @@ namespace Player.Scenes
     public static class Minigame
     {
         /// <summary>
-        /// The pause button and the pause panel with resume. With events, they raise the
-        /// MinigameController's pause and resume events (time and spawners stop); otherwise a
-        /// MinigamePauseMenuController only freezes time.
+        /// The pause button and the pause panel with resume. The button raises the pause event and
+        /// resume the resume event: the panel's ModalCanvas opens and closes with them, and the
+        /// MinigameController, where the scene has one, stops time and the spawners. Without
+        /// events a MinigamePauseMenuController only freezes time.
         /// </summary>
         public static void PauseMenu(GameAssets assets, bool events, Transform camera = null)
         {
-            var panel = Obj("PausePanel", camera);
-            panel.Add<Canvas>(c => c.sortingOrder = 3);
-            Image(UI("Paused", panel.transform, 0, 0, 5, 8), "pause-panel");
-            var menu = panel.Add<MinigamePauseMenuController>();
+            var modal = Obj("PausePanel", camera);
+            modal.Add<Canvas>();
+            var panel = UI("Paused", modal.transform, 0, 0, 5, 8);
+            Image(panel, "pause-panel");
+            var menu = modal.Add<MinigamePauseMenuController>();
+            modal.Add<ModalCanvas>(m => m
+                .Set("_ingameRenderMode", RenderMode.WorldSpace)
+                .Set("_sortingOrder", 3)
+                .Set("_open", new ModalCanvas.ModalEvent { Trigger = assets.MinigamePause })
+                .Set("_close", new ModalCanvas.ModalEvent { Trigger = assets.MinigameResume }));
             LabelButton(assets, "Resume", panel.transform, 0, -1, "Resume", () =>
             {
-                if (events) assets.MinigameResume.Raise();
-                else menu.Resume();
-                panel.SetActive(false);
+                if (!events) menu.Resume();
+                assets.MinigameResume.Raise();
             }, 2.4f, 0.8f);
-            panel.SetActive(false);
 
             var pause = Obj("Pause", camera);
             pause.Add<Canvas>(c => c.sortingOrder = 2);
             LabelButton(assets, "PauseButton", pause.transform, 2.6f, 4.4f, "II", () =>
             {
-                if (events) assets.MinigamePause.Raise();
-                else menu.Pause();
-                panel.SetActive(true);
+                if (!events) menu.Pause();
+                assets.MinigamePause.Raise();
             }, 0.8f, 0.8f);
         }
 

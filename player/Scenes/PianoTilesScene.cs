@@ -77,6 +77,16 @@ namespace Player.Scenes
                     .Set("_gameModel", model);
             });
 
+            Obj("SongTitle", null, 0, 2.8f).Add<TMPro.TextMeshPro>(t =>
+            {
+                t.text = "Sing along!";
+                t.raycastTarget = false;
+            }).gameObject.Add<Assets.Scripts.Utils.SortingLayerExposer>(e =>
+            {
+                e.SortingLayerName = "Foreground";
+                e.SortingOrder = 5;
+            });
+
             var canvas = Obj("Canvas").Add<Canvas>().transform;
             var score = Text(UI("Score", canvas, -1.8f, 4.4f, 1.5f, 0.8f), "0").gameObject.Add<PianoTilesScoreView>(v => v.Set("_status", model));
             var time = Text(UI("Time", canvas, 0, 4.4f, 1.5f, 0.8f), "30").gameObject.Add<PianoTilesTimeView>(v => v.Set("_status", model));

@@ -18,6 +18,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<(MonoBehaviour owner, string method, float time)> _invokes = new List<(MonoBehaviour, string, float)>();
         private static readonly List<(Object target, float time)> _destroys = new List<(Object, float)>();
+        private static readonly List<(float time, Action action)> _afters = new List<(float, Action)>();
         private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
         private static int _building, _frame, _fixedStep;
         private static float _fixedAccumulator;
@@ -51,6 +52,7 @@ namespace UnityEngine
             _coroutines.Clear();
             _invokes.Clear();
             _destroys.Clear();
+            _afters.Clear();
             Errors.Clear();
             Resources.Clear();
             Scenes.Clear();
@@ -537,6 +539,9 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner) => _invokes.RemoveAll(i => i.owner == (object)owner);
 
+        /// <summary>For the vendor stand-ins: runs an action once this much real time has passed.</summary>
+        internal static void After(float seconds, Action action) => _afters.Add((Time.realtimeSinceStartup + seconds, action));
+
         // ---- frames and scenes ----
 
         /// <summary>Loads a scene now (the first scene, or a test's start); otherwise use SceneManager.</summary>
@@ -604,6 +609,11 @@ namespace UnityEngine
                 Broadcast("Start");
                 Broadcast("Update");
                 ResumeCoroutines(false);
+                foreach (var after in _afters.Where(a => a.time <= Time.realtimeSinceStartup).ToList())
+                {
+                    _afters.Remove(after);
+                    Catch(after.action);
+                }
                 foreach (var call in _invokes.Where(i => i.time <= Time.time).ToList())
                 {
                     _invokes.Remove(call);

@@ -179,6 +179,25 @@ namespace UnityEngine.EventSystems
 
         [field: SerializeField] public int pixelDragThreshold { get; set; } = 10;
 
+        private GameObject _hovered;
+
+        /// <summary>The pointer entering or leaving a UI object reaches its handlers and its parents'.</summary>
+        private void Update()
+        {
+            var hovered = Host.UITargetAt(Input.mousePosition);
+            if (hovered == _hovered) return;
+            foreach (var h in Handlers<IPointerExitHandler>(_hovered)) Host.Catch(() => h.OnPointerExit(new PointerEventData(this)));
+            _hovered = hovered;
+            foreach (var h in Handlers<IPointerEnterHandler>(hovered)) Host.Catch(() => h.OnPointerEnter(new PointerEventData(this)));
+        }
+
+        private static List<T> Handlers<T>(GameObject go)
+        {
+            var handlers = new List<T>();
+            for (var t = go ? go.transform : null; t != null; t = t.parent) handlers.AddRange(t.GetComponents<T>());
+            return handlers;
+        }
+
         /// <summary>Every active raycast target under the pointer, topmost first.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => RaycastAt(eventData.position, raycastResults);
 

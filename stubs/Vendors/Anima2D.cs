@@ -10,9 +10,12 @@ namespace Anima2D
         [field: SerializeField] public Color color { get; set; } = Color.white;
     }
 
+    /// <summary>Solves nothing; it keeps whether it was asked to, for the host to show.</summary>
     public class Ik2D : MonoBehaviour
     {
-        public void UpdateIK() { }
+        public bool Solved { get; private set; }
+
+        public void UpdateIK() => Solved = true;
     }
 
     public class SpriteMeshInstance : MonoBehaviour

@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads plug-in (an ad service, not rebuilt): an ad loads at once and
-// raises its loaded event; showing a rewarded ad raises the reward, showing an interstitial raises
-// closed and is counted for the host to show. A test's own call (FailLoads) makes loads fail. Not
+// raises its loaded event; a rewarded ad shown plays for two seconds of real time, then raises the
+// reward; an interstitial shown raises closed and is counted for the host to show. A test's own call (FailLoads) makes loads fail. Not
 // the vendor's code.
 using System;
 
@@ -97,7 +97,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             _loaded = false;
-            OnUserEarnedReward?.Invoke(this, new Reward());
+            UnityEngine.Host.After(2f, () => OnUserEarnedReward?.Invoke(this, new Reward()));
         }
     }
 }

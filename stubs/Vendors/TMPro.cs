@@ -1,4 +1,5 @@
-// Stand-in for TextMesh Pro's UI text component: it keeps the text and colours it is given.
+// Stand-in for TextMesh Pro's text components (UI text and text mesh): they keep the text and
+// colours they are given.
 // Written for this project from how the game calls it; not the vendor's code.
 using UnityEngine;
 
@@ -13,4 +14,8 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text { }
+
+    /// <summary>The text mesh drawn by a MeshRenderer outside a canvas.</summary>
+    [RequireComponent(typeof(MeshRenderer))]
+    public class TextMeshPro : TMP_Text { }
 }

@@ -18,7 +18,11 @@ namespace Tests.Home
             Assert.True(Host.Press("GiftButton"));
             Host.Frame(Host.FrameTime);
             Assert.True(Host.Press("PlayVideo"));
+            Host.Wait(1);
+            Assert.NotNull(Host.Find("Loader"));
+            Host.Wait(1.1f);
             Assert.NotNull(Host.Find("Gift"));
+            Assert.Null(Host.Find("Loader"));
         }
 
         [Fact]
