@@ -51,11 +51,7 @@ namespace Player.Scenes
             piece.Add<CakeLost>(c => c.Set("_pauseEvent", assets.MinigamePause).Set("_resumeEvent", assets.MinigameResume));
 
             var manager = Obj("GameManager");
-            manager.Add<MinigameController>(c => c
-                .Set("_startEvent", assets.MinigameStart)
-                .Set("_endEvent", assets.MinigameEnd)
-                .Set("_pauseEvent", assets.MinigamePause)
-                .Set("_resumeEvent", assets.MinigameResume));
+            manager.Add<MinigameController>(c => Minigame.Events(assets, c));
             manager.Add<Spawner>(s => s.Set("_prefab", piece));
             manager.Add<GameEventRaiser>(r => r.Set("_events", new List<GameEvent> { assets.CakeStackPerfect }));
             manager.Add<GameManager>(m => m

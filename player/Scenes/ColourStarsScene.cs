@@ -43,11 +43,7 @@ namespace Player.Scenes
                     .Set("_levels", new List<GameLevel> { Level(50, 1, 4), Level(150, 2, 4), Level(100000, 3, 5) });
             });
 
-            Obj("Minigame").Add<MinigameController>(c => c
-                .Set("_startEvent", assets.MinigameStart)
-                .Set("_endEvent", assets.MinigameEnd)
-                .Set("_pauseEvent", assets.MinigamePause)
-                .Set("_resumeEvent", assets.MinigameResume));
+            Obj("Minigame").Add<MinigameController>(c => Minigame.Events(assets, c));
 
             var canvas = Obj("Canvas").Add<Canvas>().transform;
             Text(UI("Score", canvas, 0, 3.8f, 3, 0.8f), "0").gameObject.Add<ScoreController>(s => s.Model = model.gameObject);

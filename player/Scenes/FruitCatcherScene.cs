@@ -66,11 +66,7 @@ namespace Player.Scenes
                 .Set("_shrinkDuration", 0.8f)
                 .Set("_types", new List<FloatingTextType> { Type("Success", Color.green), Type("Fail", Color.red) }));
 
-            var manager = Obj("GameManager").Add<MinigameController>(c => c
-                .Set("_startEvent", assets.MinigameStart)
-                .Set("_endEvent", assets.MinigameEnd)
-                .Set("_pauseEvent", assets.MinigamePause)
-                .Set("_resumeEvent", assets.MinigameResume))
+            var manager = Obj("GameManager").Add<MinigameController>(c => Minigame.Events(assets, c))
                 .gameObject.Add<GameManager>(m => m
                     .Set("_score", assets.FruitCatcherScore)
                     .Set("_timer", assets.FruitCatcherTimer)

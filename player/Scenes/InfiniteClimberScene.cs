@@ -41,11 +41,7 @@ namespace Player.Scenes
             var explosion = Obj("Explosion", null, 0, -20).Add<Animator>();
 
             var manager = Obj("GameManager", null, 0, FirstLevelY);
-            manager.Add<MinigameController>(c => c
-                .Set("_startEvent", assets.MinigameStart)
-                .Set("_endEvent", assets.MinigameEnd)
-                .Set("_pauseEvent", assets.MinigamePause)
-                .Set("_resumeEvent", assets.MinigameResume));
+            manager.Add<MinigameController>(c => Minigame.Events(assets, c));
             var bombs = manager.Add<Spawner>(s => s.Set("_prefab", bomb));
             manager.Add<InfiniteClimberGameManager>(m =>
             {

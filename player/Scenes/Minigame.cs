@@ -15,6 +15,13 @@ namespace Player.Scenes
     /// </summary>
     public static class Minigame
     {
+        /// <summary>The MinigameController's start, end, pause and resume events.</summary>
+        public static void Events(GameAssets assets, MinigameController controller) => controller
+            .Set("_startEvent", assets.MinigameStart)
+            .Set("_endEvent", assets.MinigameEnd)
+            .Set("_pauseEvent", assets.MinigamePause)
+            .Set("_resumeEvent", assets.MinigameResume);
+
         /// <summary>
         /// The pause button and the pause panel with resume. The button raises the pause event and
         /// resume the resume event: the panel's ModalCanvas opens and closes with them, and the

@@ -33,11 +33,7 @@ namespace Player.Scenes
                 m.StartTime = 30;
                 m.Set("_rowBufferSize", 4).Set("_triggersPerRow", 4);
             });
-            Obj("Minigame").Add<MinigameController>(c => c
-                .Set("_startEvent", assets.MinigameStart)
-                .Set("_endEvent", assets.MinigameEnd)
-                .Set("_pauseEvent", assets.MinigamePause)
-                .Set("_resumeEvent", assets.MinigameResume));
+            Obj("Minigame").Add<MinigameController>(c => Minigame.Events(assets, c));
 
             var piano = Obj("Piano", null, 0, PianoY);
             for (int i = 0; i < 4; i++)
