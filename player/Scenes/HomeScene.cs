@@ -104,13 +104,16 @@ namespace Player.Scenes
             var store = FoodStore(assets, canvas);
             SoundButton(assets, UI("Store", panels[0].transform, 290, 0, 100, 100), () => store.SetActive(true));
             var wardrobe = ApparelStore(assets, canvas, unicorn.GetComponent<UnicornEquipment>());
-            LabelButton(assets, "PlayColourStars", panels[3].transform, -300, 0, "Stars", assets.PlayColourStars.Load, 110, 100);
-            LabelButton(assets, "PlayFruitCatcher", panels[3].transform, -180, 0, "Fruit", assets.PlayFruitCatcher.Load, 110, 100);
-            LabelButton(assets, "PlayCakeStack", panels[3].transform, -60, 0, "Cake", assets.PlayCakeStack.Load, 110, 100);
-            LabelButton(assets, "PlayInfiniteClimber", panels[3].transform, 60, 0, "Climb", assets.PlayInfiniteClimber.Load, 110, 100);
-            LabelButton(assets, "PlayPianoTiles", panels[3].transform, 180, 0, "Piano", assets.PlayPianoTiles.Load, 110, 100);
-            LabelButton(assets, "PlayTetrisTower", panels[3].transform, 300, 0, "Tower", assets.PlayTetrisTower.Load, 110, 100);
             SoundButton(assets, UI("Wardrobe", panels[2].transform, 290, 0, 100, 100), () => wardrobe.SetActive(true));
+            var games = new[]
+            {
+                ("Stars", assets.PlayColourStars), ("Fruit", assets.PlayFruitCatcher), ("Cake", assets.PlayCakeStack),
+                ("Climb", assets.PlayInfiniteClimber), ("Piano", assets.PlayPianoTiles), ("Tower", assets.PlayTetrisTower),
+            };
+            for (int i = 0; i < games.Length; i++)
+            {
+                LabelButton(assets, games[i].Item2.name, panels[3].transform, -300 + 120 * i, 0, games[i].Item1, games[i].Item2.Load, 110, 100);
+            }
             for (int i = 0; i < tabs.Length; i++)
             {
                 var index = i;
@@ -211,13 +214,14 @@ namespace Player.Scenes
                 var view = UI(name, store.transform, 0, 0, 660, 100);
                 return (RectTransform)UI(name + "Content", view.transform, 0, 0, 660, 100).Add<HorizontalLayoutGroup>(l => l.spacing = 10).transform;
             }
-            GameObject Prefab<T>(string name, System.Func<T, UnityAction> onClick) where T : MonoBehaviour
+            T Prefab<T>(string name, System.Func<T, UnityAction> onClick) where T : MonoBehaviour
             {
                 var prefab = Host.Prefab(name);
                 var image = Image(prefab);
                 ((RectTransform)prefab.transform).sizeDelta = new Vector2(84, 84);
-                SoundButton(assets, prefab, onClick(prefab.Add<T>(c => c.Set("_image", image))));
-                return prefab;
+                var component = prefab.Add<T>(c => c.Set("_image", image));
+                SoundButton(assets, prefab, onClick(component));
+                return component;
             }
             var categories = Row("ApparelCategories");
             var items = Row("ApparelList");
@@ -236,14 +240,14 @@ namespace Player.Scenes
                 .Set("_buyButton", buy.GetComponent<Button>())
                 .Set("_purchaseButtonPrice", buy.GetComponentInChildren<Text>()));
             controller.Set("_category", new ApparelStoreController.Categories { _transform = (RectTransform)categories.parent, _content = categories }
-                .Set("_prefab", Prefab<ApparelCategoryComponent>("ApparelCategory", c => c.SelectCategory).GetComponent<ApparelCategoryComponent>())
+                .Set("_prefab", Prefab<ApparelCategoryComponent>("ApparelCategory", c => c.SelectCategory))
                 .Set("_displayButton", back.GetComponent<Button>()));
             controller.Set("_item", new ApparelStoreController.Items()
                 .Set("_transform", items.parent).Set("_content", items)
-                .Set("_prefab", Prefab<ApparelListItemComponent>("Apparel", c => c.Equip).GetComponent<ApparelListItemComponent>()));
+                .Set("_prefab", Prefab<ApparelListItemComponent>("Apparel", c => c.Equip)));
             controller.Set("_color", new ApparelStoreController.Colors()
                 .Set("_displayButton", palette.GetComponent<Button>()).Set("_transform", colors.parent).Set("_content", colors)
-                .Set("_prefab", Prefab<ApparelColorComponent>("Swatch", c => c.SelectApparelColor).GetComponent<ApparelColorComponent>()));
+                .Set("_prefab", Prefab<ApparelColorComponent>("Swatch", c => c.SelectApparelColor)));
             back.GetComponent<Button>().onClick.AddPersistentListener(controller.DisplayCategories);
             palette.GetComponent<Button>().onClick.AddPersistentListener(controller.ToggleColorPalette);
             buy.GetComponent<Button>().onClick.AddPersistentListener(controller.Purchase);
