@@ -75,7 +75,6 @@ namespace Player
         public readonly GameEvent CakeStackPerfect = Event("CakeStackPerfect");
         public readonly SoundEffectCommand Perfect = Sound("Perfect", "perfect");
         public readonly MinigameScore InfiniteClimberScore = Score("InfiniteClimberScore", 1, 10, 25, 50);
-        public readonly MinigameScore PianoTilesScore = Score("PianoTilesScore", 2, 20, 40, 60);
         public readonly GameEvent MinigameTimeElapsed = Event("MinigameTimeElapsed");
         public readonly GameEvent PianoTileClicked = Event("PianoTileClicked");
         public readonly GameEvent PianoTileBonus = Event("PianoTileBonus");

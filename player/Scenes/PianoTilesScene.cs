@@ -11,7 +11,7 @@ namespace Player.Scenes
     /// <summary>
     /// The PianoTiles scene, in world units: four columns; the piano's four triggers under the
     /// bottom row, the rows of tiles above (one lit tile each, sometimes two), the four mushrooms at
-    /// the top singing the song.
+    /// the top singing the song. The minigame score is the scene's own asset.
     /// </summary>
     public static class PianoTilesScene
     {
@@ -86,9 +86,10 @@ namespace Player.Scenes
             var canvas = Obj("Canvas").Add<Canvas>().transform;
             var score = Text(UI("Score", canvas, -1.8f, 4.4f, 1.5f, 0.8f), "0").gameObject.Add<PianoTilesScoreView>(v => v.Set("_status", model));
             var time = Text(UI("Time", canvas, 0, 4.4f, 1.5f, 0.8f), "30").gameObject.Add<PianoTilesTimeView>(v => v.Set("_status", model));
-            var minigameScore = assets.PianoTilesScore;
-            // The game's MinigameScore follows the model through its events, as the inspector's
-            // calls with their arguments would: reset on start, one a tile, the rest of the bonus.
+            // The game's MinigameScore, loaded afresh with the scene, follows the model through its
+            // events, as the inspector's calls with their arguments would: reset on start, one a
+            // tile, the rest of the bonus.
+            var minigameScore = GameAssets.Score("PianoTilesScore", 2, 20, 40, 60);
             Obj("PianoListener").Add<GameEventListener>(l => l.eventAndResponses = new List<EventAndResponse>
             {
                 Response(assets.MinigameStart, minigameScore.Reset),

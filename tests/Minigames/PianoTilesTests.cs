@@ -11,8 +11,6 @@ namespace Tests.Minigames
     /// <summary>PianoTiles played through the player's scene, and its rules.</summary>
     public class PianoTilesTests
     {
-        private static Player.GameAssets Assets => Player.Game.Assets;
-
         private static PianoTilesModel Model => Host.LiveComponents().OfType<PianoTilesModel>().Single();
 
         private static string Text(string name) => Host.Find(name).GetComponent<Text>().text;
@@ -86,10 +84,11 @@ namespace Tests.Minigames
             Model.Rows[0].Triggers.AddRange(new[] { 0, 2 });
 
             Keys(1, 3);
-
             Assert.Equal(5, Model.Score);
-            Assert.Equal(5, Assets.PianoTilesScore.Score);
             Assert.Equal("5", Text("Score"));
+
+            Keys(BottomRow()[0] % 4 + 1);
+            Assert.Equal("5", Home.Home.Text("FinalScore"));
         }
 
         [Fact]
@@ -106,7 +105,7 @@ namespace Tests.Minigames
         public void The_clock_ends_the_game_once()
         {
             Scene.Start("PianoTiles", seed: 2);
-            var coins = Assets.UnicornStatus.Coins;
+            var coins = Player.Game.Assets.UnicornStatus.Coins;
             for (int i = 0; i < 4; i++) PlayRow();
             var before = coins.Amount;
 
