@@ -1,6 +1,7 @@
 // The host side of the engine stand-in: what Unity's player loop does for the game's scripts.
 // It wakes components, sends messages found by name, runs frames with fixed steps, coroutines,
-// Invoke timers and delayed destroys, loads scenes, clones objects and fills serialized fields.
+// Invoke timers, the vendor stand-ins' timers and delayed destroys, loads scenes, clones objects
+// and fills serialized fields.
 // player/ and tests/ drive it. Written for this project; it is not Unity's code.
 using System;
 using System.Collections;
