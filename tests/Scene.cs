@@ -24,5 +24,8 @@ namespace Tests
             typeof(IAPPurchaseManager).GetField("m_StoreExtensionProvider", Statics).SetValue(null, null);
             Player.Game.Start(name, data ?? Home.Home.NewDataFolder(), language, seed);
         }
+
+        /// <summary>Presses the button at a path as the player's screen shows it.</summary>
+        public static bool Press(string path) => Host.Press(Player.ScreenText.Find(path));
     }
 }

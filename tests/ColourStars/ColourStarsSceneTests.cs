@@ -16,8 +16,6 @@ namespace Tests.ColourStars
             return Host.LiveComponents().OfType<ModelHolder>().Single().Board;
         }
 
-        private static string TextOf(string name) => Host.Find(name).GetComponent<Text>()?.text ?? Host.Find(name).GetComponent<TMP_Text>().text;
-
         private static void Place(GameBoard board, int x, int y, params int[] colors)
         {
             colors.CopyTo(board.Next.Colors, 0);
@@ -34,9 +32,9 @@ namespace Tests.ColourStars
             Host.Press("Tile00");
             Host.Drag(Host.Find("NextPiece"), Player.Scenes.ColourStarsScene.TilePosition(1, 1));
             Assert.Contains(Host.Find("Tile11").transform.Cast<Transform>(), ring => ring.name == "Outer" && ring.gameObject.activeSelf);
-            for (int i = 0; i < 30 && TextOf("Score") == "0"; i++) Host.Press($"Tile{i % 3}{i / 3 % 3}");
+            for (int i = 0; i < 30 && Home.Home.Text("Score") == "0"; i++) Host.Press($"Tile{i % 3}{i / 3 % 3}");
 
-            Assert.NotEqual("0", TextOf("Score"));
+            Assert.NotEqual("0", Home.Home.Text("Score"));
             Assert.Contains("starline", sound.Played);
             Assert.Empty(Host.Errors);
         }
@@ -52,7 +50,7 @@ namespace Tests.ColourStars
 
             for (int x = 0; x < 3; x++) Place(board, x, 0, 1, 0, 0);
             for (int x = 0; x < 3; x++) Place(board, x, 1, 2, 0, 0);
-            Assert.Equal("60", TextOf("Score"));
+            Assert.Equal("60", Home.Home.Text("Score"));
             // Past 50 the pieces have two rings; fill them so no line forms.
             int[,] colours = { { 1, 2, 1 }, { 2, 1, 2 }, { 2, 1, 2 } };
             for (int y = 0; y < 3; y++)
@@ -61,9 +59,9 @@ namespace Tests.ColourStars
             }
 
             Assert.True(board.IsEnded);
-            Assert.Equal("Good!", TextOf("Title"));
-            Assert.Equal("60", TextOf("FinalScore"));
-            Assert.Equal("6", TextOf("Coins"));
+            Assert.Equal("Good!", Home.Home.Text("Title"));
+            Assert.Equal("60", Home.Home.Text("FinalScore"));
+            Assert.Equal("6", Home.Home.Text("Coins"));
             Assert.NotNull(Host.Find("Star1"));
             Assert.Null(Host.Find("Star2"));
             Assert.Equal(coins + 6, status.Coins.Amount);

@@ -11,8 +11,6 @@ namespace Tests.Home
     /// <summary>The apparel store on Home, the choice kept in the save, and the apparel rules.</summary>
     public class ApparelStoreTests
     {
-        private static bool Press(string path) => Host.Press(Player.ScreenText.Find(path));
-
         private static Color MeshColor(string name) => Host.Find(name).GetComponent<SpriteMeshInstance>().color;
 
         private static readonly Color Pink = new Color(1f, 0.6f, 0.8f);
@@ -20,9 +18,9 @@ namespace Tests.Home
         /// <summary>Opens the wardrobe on a category: 0 body, 3 horns, 6 wings.</summary>
         private static void OpenCategory(int index)
         {
-            Assert.True(Press("BedTab"));
-            Assert.True(Press("Wardrobe"));
-            Assert.True(Press("ApparelCategory(Clone)" + new string('\'', index)));
+            Assert.True(Scene.Press("BedTab"));
+            Assert.True(Scene.Press("Wardrobe"));
+            Assert.True(Scene.Press("ApparelCategory(Clone)" + new string('\'', index)));
         }
 
         [Fact]
@@ -30,27 +28,27 @@ namespace Tests.Home
         {
             var manager = Home.Start();
             OpenCategory(6);
-            Assert.True(Press("Apparel(Clone)"));
+            Assert.True(Scene.Press("Apparel(Clone)"));
             Assert.NotNull(Host.Find("FeatherWingsMain"));
-            Assert.True(Press("Buy"));
+            Assert.True(Scene.Press("Buy"));
             Assert.NotNull(Host.Find("PurchaseDialog"));
-            Assert.True(Press("Cancel"));
+            Assert.True(Scene.Press("Cancel"));
 
-            Assert.True(Press("BackToWardrobe"));
-            Assert.True(Press("ApparelCategory(Clone)'''"));
+            Assert.True(Scene.Press("BackToWardrobe"));
+            Assert.True(Scene.Press("ApparelCategory(Clone)'''"));
             Assert.Equal("horn-basic", Player.ScreenText.Find("Apparel(Clone)").GetComponent<UnityEngine.UI.Image>().sprite.name);
-            Assert.True(Press("Apparel(Clone)'"));
+            Assert.True(Scene.Press("Apparel(Clone)'"));
             Host.Wait(0.1f);
             Assert.Single(Host.Find("HornSlot").transform.Cast<Transform>());
             Assert.Equal("80", Home.Text("Price"));
-            Assert.True(Press("Buy"));
+            Assert.True(Scene.Press("Buy"));
             Assert.Equal(20, manager.Status.Coins.Amount);
             Assert.Null(Host.Find("Buy"));
             Assert.Equal("horn-spiral", manager.Equipment.Horn.Apparel.Id);
 
-            Assert.True(Press("PaletteButton"));
+            Assert.True(Scene.Press("PaletteButton"));
             Assert.Null(Host.Find("Apparel(Clone)"));
-            Assert.True(Press("Swatch(Clone)''"));
+            Assert.True(Scene.Press("Swatch(Clone)''"));
             Assert.Equal(Pink, MeshColor("SpiralHornMain"));
             Assert.Equal("color-pink", manager.Equipment.Horn.PrimaryColor.Id);
             Assert.Null(manager.Equipment.Wings.Apparel);
@@ -62,15 +60,15 @@ namespace Tests.Home
             var data = Home.NewDataFolder();
             Home.Start(data);
             OpenCategory(3);
-            Press("Apparel(Clone)'");
-            Press("Buy");
-            Press("PaletteButton");
-            Press("Swatch(Clone)''");
-            Press("BackToWardrobe");
-            Press("ApparelCategory(Clone)");
-            Press("Apparel(Clone)'");
+            Scene.Press("Apparel(Clone)'");
+            Scene.Press("Buy");
+            Scene.Press("PaletteButton");
+            Scene.Press("Swatch(Clone)''");
+            Scene.Press("BackToWardrobe");
+            Scene.Press("ApparelCategory(Clone)");
+            Scene.Press("Apparel(Clone)'");
             Assert.Equal(Pink, MeshColor("Body"));
-            Assert.True(Press("Quit"));
+            Assert.True(Scene.Press("Quit"));
 
             var manager = Home.Start(data);
             Assert.True(manager.UnicornDatabase.Apparels.Single(a => a.Id == "horn-spiral").IsPurchased);

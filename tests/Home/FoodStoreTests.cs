@@ -13,8 +13,6 @@ namespace Tests.Home
     /// <summary>The food store and the coin packs on Home, and the rules they rest on.</summary>
     public class FoodStoreTests
     {
-        private static bool Press(string path) => Host.Press(Player.ScreenText.Find(path));
-
         private static string Row(string path) => Player.ScreenText.Find(path).GetComponent<Text>().text;
 
         /// <summary>Home with the store open on the first category (apple, carrot, cake).</summary>
@@ -22,8 +20,8 @@ namespace Tests.Home
         {
             var manager = Home.Start();
             manager.Status.Coins.Take(manager.Status.Coins.Amount - coins);
-            Assert.True(Press("Store"));
-            Assert.True(Press("Category(Clone)"));
+            Assert.True(Scene.Press("Store"));
+            Assert.True(Scene.Press("Category(Clone)"));
             return manager;
         }
 
@@ -34,7 +32,7 @@ namespace Tests.Home
             Assert.Equal("apple", Player.ScreenText.Find("Item(Clone)/Picture").GetComponent<Image>().sprite.name);
             Assert.Equal("3", Row("Item(Clone)/Owned"));
 
-            Assert.True(Press("Item(Clone)"));
+            Assert.True(Scene.Press("Item(Clone)"));
 
             Assert.Equal("4", Row("Item(Clone)/Owned"));
             Assert.Equal("95", Home.Text("Coins"));
@@ -48,13 +46,13 @@ namespace Tests.Home
             var manager = OpenFoodCategory(10);
             var cake = manager.Inventory.Items.Single(i => i.Id == "cake");
 
-            Assert.True(Press("Item(Clone)''"));
+            Assert.True(Scene.Press("Item(Clone)''"));
             Assert.Equal("cake", Host.Find("ItemPicture").GetComponent<Image>().sprite.name);
-            Assert.True(Press("Cancel"));
+            Assert.True(Scene.Press("Cancel"));
             Assert.Null(Host.Find("PurchaseDialog"));
 
-            Assert.True(Press("Item(Clone)''"));
-            Assert.True(Press("BuyCoins1"));
+            Assert.True(Scene.Press("Item(Clone)''"));
+            Assert.True(Scene.Press("BuyCoins1"));
             Assert.NotNull(Host.Find("PurchaseDialog"));
             Assert.Equal(10, manager.Status.Coins.Amount);
             Assert.Equal(1, cake.Quantity);
@@ -64,10 +62,10 @@ namespace Tests.Home
         public void A_paid_coin_pack_adds_its_coins_and_completes_the_pending_purchase()
         {
             var manager = OpenFoodCategory(10);
-            Assert.True(Press("Item(Clone)''"));
+            Assert.True(Scene.Press("Item(Clone)''"));
 
             StandInStore.ApproveNextPurchase();
-            Assert.True(Press("BuyCoins1"));
+            Assert.True(Scene.Press("BuyCoins1"));
 
             Assert.Null(Host.Find("PurchaseDialog"));
             Assert.Equal(2, manager.Inventory.Items.Single(i => i.Id == "cake").Quantity);
@@ -93,8 +91,8 @@ namespace Tests.Home
             OpenFoodCategory(100);
             Assert.Equal(3, Host.LiveComponents().OfType<ItemComponent>().Count());
 
-            Assert.True(Press("BackToCategories"));
-            Assert.True(Press("Category(Clone)'"));
+            Assert.True(Scene.Press("BackToCategories"));
+            Assert.True(Scene.Press("Category(Clone)'"));
 
             Assert.Equal("juice", Player.ScreenText.Find("Item(Clone)/Picture").GetComponent<Image>().sprite.name);
             Assert.NotNull(Player.ScreenText.Find("Item(Clone)'"));

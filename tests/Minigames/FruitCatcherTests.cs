@@ -11,15 +11,13 @@ namespace Tests.Minigames
     {
         private static Player.GameAssets Assets => Player.Game.Assets;
 
-        private static string Text(string name) => Host.Find(name).GetComponent<TMP_Text>().text;
-
         private static Transform Basket => Host.Find("Basket").transform;
 
         /// <summary>The scene after its countdown, with the spawners running.</summary>
         private static void Start()
         {
             Scene.Start("FruitCatcher");
-            Assert.Equal("3", Text("Countdown"));
+            Assert.Equal("3", Home.Home.Text("Countdown"));
             Host.Wait(3.5f);
         }
 
@@ -41,12 +39,12 @@ namespace Tests.Minigames
             Assert.Equal(fruit.transform.position.x, Basket.position.x, 3);
 
             Host.Wait(3);
-            Assert.NotEqual("0", Text("Score"));
+            Assert.NotEqual("0", Home.Home.Text("Score"));
             Assert.Contains(Host.LiveComponents().OfType<TextMeshProUGUI>(), t => t.text == "+1" && t.gameObject.activeInHierarchy);
 
             Host.Wait(30);
-            Assert.Equal("0", Text("Timer"));
-            Assert.Equal(Text("Score"), Text("FinalScore"));
+            Assert.Equal("0", Home.Home.Text("Timer"));
+            Assert.Equal(Home.Home.Text("Score"), Home.Home.Text("FinalScore"));
             Assert.Empty(Host.Errors);
         }
 

@@ -13,8 +13,6 @@ namespace Tests.Minigames
     {
         private static PianoTilesModel Model => Host.LiveComponents().OfType<PianoTilesModel>().Single();
 
-        private static string Text(string name) => Host.Find(name).GetComponent<Text>().text;
-
         /// <summary>The columns (1 to 4) lit in the bottom row, as the screen shows them.</summary>
         private static int[] BottomRow() =>
             Host.LiveComponents().OfType<SpriteRenderer>()
@@ -53,8 +51,8 @@ namespace Tests.Minigames
             Host.Wait(1);
 
             Assert.Equal(new[] { "sol", "la", "sol", "fa" }, notes);
-            Assert.Equal("4", Text("Score"));
-            Assert.Equal("29", Text("Time"));
+            Assert.Equal("4", Home.Home.Text("Score"));
+            Assert.Equal("29", Home.Home.Text("Time"));
             Assert.Null(Host.Find("Content"));
         }
 
@@ -85,7 +83,7 @@ namespace Tests.Minigames
 
             Keys(1, 3);
             Assert.Equal(5, Model.Score);
-            Assert.Equal("5", Text("Score"));
+            Assert.Equal("5", Home.Home.Text("Score"));
 
             Keys(BottomRow()[0] % 4 + 1);
             Assert.Equal("5", Home.Home.Text("FinalScore"));
@@ -110,7 +108,7 @@ namespace Tests.Minigames
             var before = coins.Amount;
 
             Host.Wait(31);
-            Assert.Equal("0", Text("Time"));
+            Assert.Equal("0", Home.Home.Text("Time"));
             Assert.Equal("Game over", Home.Home.Text("Title"));
             Host.Wait(3);
 
