@@ -80,9 +80,8 @@ namespace Player
         /// <summary>The world position; under a screen-space overlay canvas a position is in screen pixels.</summary>
         private static Vector3 Position(GameObject go)
         {
-            var t = go.transform;
-            while (t != null && !t.GetComponent<Canvas>()) t = t.parent;
-            var canvas = t?.GetComponent<Canvas>();
+            Canvas canvas = null;
+            for (var t = go.transform; t != null && !canvas; t = t.parent) canvas = t.GetComponent<Canvas>();
             return canvas && canvas.renderMode == RenderMode.ScreenSpaceOverlay && Camera.main ? Camera.main.ScreenToWorldPoint(go.transform.position) : go.transform.position;
         }
 

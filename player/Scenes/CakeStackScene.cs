@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Minigames.CakeStack;
 using Assets.Scripts.Minigames.Common;
-using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Utils.Events;
-using TMPro;
 using UnityEngine;
 using static Player.Build;
 
@@ -68,7 +66,7 @@ namespace Player.Scenes
             Obj("PerfectListener").Add<GameEventListener>(l => l.eventAndResponses = new List<EventAndResponse> { Response(assets.CakeStackPerfect, assets.Perfect.Play) });
 
             var canvas = Obj("Canvas", camera.transform).Add<Canvas>().transform;
-            UI("Score", canvas, -1.8f, 4.4f, 1.5f, 0.8f).Add<TextMeshProUGUI>().gameObject.Add<MinigameScoreComponent>(s => s.Set("_score", assets.CakeStackScore));
+            Minigame.ScoreText(canvas, assets.CakeStackScore);
 
             Minigame.PauseMenu(assets, true, camera.transform);
             Minigame.EndPanel(assets, assets.CakeStackScore, camera.transform);

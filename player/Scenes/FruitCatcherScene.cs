@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Minigames.Common;
-using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Minigames.Common.Timer;
 using Assets.Scripts.Minigames.FruitCatcher;
 using Assets.Scripts.Utils;
@@ -36,7 +35,7 @@ namespace Player.Scenes
 
             var canvas = Obj("Canvas").Add<Canvas>().transform;
             var countdown = UI("Countdown", canvas, 0, 0, 2, 2).Add<TextMeshProUGUI>();
-            UI("Score", canvas, -1.8f, 4.4f, 1.5f, 0.8f).Add<TextMeshProUGUI>().gameObject.Add<MinigameScoreComponent>(s => s.Set("_score", assets.FruitCatcherScore));
+            Minigame.ScoreText(canvas, assets.FruitCatcherScore);
             UI("Timer", canvas, 0, 4.4f, 1.5f, 0.8f).Add<TextMeshProUGUI>().gameObject.Add<MinigameTimerComponent>(t => t.Set("_timer", assets.FruitCatcherTimer));
             var popups = Obj("Popups").Add<Canvas>(c => c.renderMode = RenderMode.ScreenSpaceOverlay).transform;
 

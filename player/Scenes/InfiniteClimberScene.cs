@@ -1,7 +1,5 @@
 using Assets.Scripts.Minigames.Common;
-using Assets.Scripts.Minigames.Common.Score;
 using Assets.Scripts.Minigames.InfiniteClimber;
-using TMPro;
 using UnityEngine;
 using static Player.Build;
 
@@ -85,7 +83,7 @@ namespace Player.Scenes
             camera.gameObject.Add<Assets.Scripts.Utils.ParallaxCamera>(p => p.Set("_isVertical", true).Set("_speed", 0.5f));
 
             var canvas = Obj("Canvas", camera.transform).Add<Canvas>().transform;
-            UI("Score", canvas, -1.8f, 4.4f, 1.5f, 0.8f).Add<TextMeshProUGUI>().gameObject.Add<MinigameScoreComponent>(s => s.Set("_score", assets.InfiniteClimberScore));
+            Minigame.ScoreText(canvas, assets.InfiniteClimberScore);
 
             Minigame.PauseMenu(assets, false, camera.transform);
             Minigame.EndPanel(assets, assets.InfiniteClimberScore, camera.transform);

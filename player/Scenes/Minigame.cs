@@ -22,6 +22,10 @@ namespace Player.Scenes
             .Set("_pauseEvent", assets.MinigamePause)
             .Set("_resumeEvent", assets.MinigameResume);
 
+        /// <summary>The score text at the top left, following the minigame's score.</summary>
+        public static void ScoreText(Transform canvas, MinigameScore score) =>
+            UI("Score", canvas, -1.8f, 4.4f, 1.5f, 0.8f).Add<TextMeshProUGUI>().gameObject.Add<MinigameScoreComponent>(s => s.Set("_score", score));
+
         /// <summary>
         /// The pause button and the pause panel with resume. The button raises the pause event and
         /// resume the resume event: the panel's ModalCanvas opens and closes with them, and the

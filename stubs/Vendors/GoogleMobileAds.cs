@@ -1,7 +1,7 @@
 // Stand-in for the Google Mobile Ads plug-in (an ad service, not rebuilt): an ad loads at once and
 // raises its loaded event; a rewarded ad shown plays for two seconds of real time, then raises the
-// reward; an interstitial shown raises closed and is counted for the host to show. A test's own call (FailLoads) makes loads fail. Not
-// the vendor's code.
+// reward; an interstitial shown raises closed and is counted for the host to show. A test's own
+// call (FailLoads) makes loads fail. Not the vendor's code.
 using System;
 
 namespace GoogleMobileAds.Api
