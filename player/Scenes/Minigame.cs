@@ -60,8 +60,9 @@ namespace Player.Scenes
         }
 
         /// <summary>
-        /// The end panel: stars and title by tier, score and coins; replay reloads the minigame
-        /// through the energy check, home goes home and asks for an interstitial.
+        /// The end panel: stars and title by tier, score and coins, its animator told to show it;
+        /// replay reloads the minigame through the energy check, home goes home and asks for an
+        /// interstitial.
         /// </summary>
         public static void EndPanel(GameAssets assets, MinigameScore score, Transform camera = null)
         {
@@ -69,6 +70,7 @@ namespace Player.Scenes
             panel.Add<Canvas>(c => c.sortingOrder = 4);
             var content = UI("Content", panel.transform, 0, 0, 5, 8);
             Image(content, "end-panel");
+            content.Add<Animator>();
             var title = UI("Title", content.transform, 0, 2.5f, 4, 1).Add<LocalizedTextMesh>(t => t.Set("_string", assets.TitleGameOver));
             var scoreText = UI("FinalScore", content.transform, 0, 0.5f, 4, 1).Add<TextMeshProUGUI>();
             var coinsText = UI("Coins", content.transform, 0, -0.5f, 4, 1).Add<TextMeshProUGUI>();
@@ -82,6 +84,7 @@ namespace Player.Scenes
             }
             panel.Add<MinigameEndComponent>(e => e
                 .Set("_endEvent", assets.MinigameEnd)
+                .Set("_showAnimationName", "Show")
                 .Set("_score", score)
                 .Set("_unicornStatus", assets.UnicornStatus)
                 .Set("_title", title)

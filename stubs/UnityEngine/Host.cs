@@ -71,10 +71,13 @@ namespace UnityEngine
 
         // ---- serialized values ----
 
-        /// <summary>Sets a serialized field by name, as the inspector would have saved it.</summary>
+        /// <summary>
+        /// Sets a serialized field by name, as the inspector would have saved it; it saves no other.
+        /// </summary>
         public static T Set<T>(this T target, string field, object value)
         {
             var f = FindField(target.GetType(), field) ?? throw new ArgumentException($"{target.GetType().Name} has no field {field}");
+            if (!SerializedFields(f.DeclaringType).Contains(f)) throw new ArgumentException($"{target.GetType().Name}.{field} is not serialized");
             f.SetValue(target, value);
             return target;
         }

@@ -62,6 +62,7 @@ namespace Tests.ColourStars
             Assert.Equal("Good!", Home.Home.Text("Title"));
             Assert.Equal("60", Home.Home.Text("FinalScore"));
             Assert.Equal("6", Home.Home.Text("Coins"));
+            Assert.True(Host.Find("Content").GetComponent<Animator>().GetBool("Show"));
             Assert.NotNull(Host.Find("Star1"));
             Assert.Null(Host.Find("Star2"));
             Assert.Equal(coins + 6, status.Coins.Amount);

@@ -137,7 +137,7 @@ namespace Tests.Home
             Assert.Equal(5, status.Coins.Amount);
 
             var bonus = (PetStatBonus)typeof(PetSecondaryStat).GetField("_fullStatBonus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(hygiene);
-            bonus.Set("_availableTimeInTicks", DateTime.UtcNow.Ticks - 1);
+            typeof(PetStatBonus).GetField("_availableTimeInTicks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(bonus, DateTime.UtcNow.Ticks - 1);
             hygiene.Value = 0;
             hygiene.Add(100);
             Assert.Equal(10, status.Coins.Amount);

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Minigames.Common
 
         private Animator _animator;
         private bool _open = true;
-        private string _showAnimationName;
+        [SerializeField] private string _showAnimationName;
 
         [SerializeField] private GameEvent _endEvent;
         [SerializeField] private MinigameScore _score;
@@ -39,7 +39,11 @@ namespace Assets.Scripts.Minigames.Common
         [SerializeField] private ScoreTier _tierTwo;
         [SerializeField] private ScoreTier _tierThree;
 
-        private void OnEnable() => _endEvent.Register(this);
+        private void OnEnable()
+        {
+            _open = true;
+            _endEvent.Register(this);
+        }
         private void OnDisable()
         {
             // Clearing _open ends every StarGlow loop.
@@ -107,7 +111,6 @@ namespace Assets.Scripts.Minigames.Common
             _unicornStatus.Coins.Add(_score.Coins);
             _unicornStatus.ApplyDifferentialPerMinigame();
 
-            // _showAnimationName is never assigned here, so SetBool gets a null name.
             if (_animator != null)
                 _animator.SetBool(_showAnimationName, true);
         }
