@@ -125,6 +125,23 @@ namespace Tests.ColourStars
                 Place(board, i % 3, 1 + i / 3, board.Next.Colors.ToArray());
             }
             Assert.Contains(drawn, c => c != 0);
+
+            // A new game starts again on the easiest level: one ring.
+            board.Restart();
+            Assert.Equal(new[] { 0, 0 }, board.Next.Colors.Skip(1));
+        }
+
+        [Fact]
+        public void A_piece_with_one_colour_in_two_rings_completes_its_line_once()
+        {
+            var board = Board();
+            Place(board, 0, 0, 1, 0, 0);
+            Place(board, 1, 0, 1, 0, 0);
+
+            Place(board, 2, 0, 1, 1, 0);
+
+            Assert.Single(board.Lines);
+            Assert.Equal(40, board.Score.Amount);
         }
 
         [Fact]

@@ -42,10 +42,12 @@ namespace UnicornPet.Model.ThreeInLine {
     }
 
     /// <summary>
-    /// Clears the tiles before drawing, so the draw sees a fully empty board.
+    /// Clears the tiles and goes back to the easiest level before drawing, so the draw sees a fully
+    /// empty board.
     /// </summary>
     public void Restart() {
       Tiles.Clear();
+      _currentLevel = _levels.Last();
       RandomizeNext();
       Score.Reset();
       IsEnded = false;

@@ -59,7 +59,7 @@ namespace UnicornPet.Model.ThreeInLine {
 
       // Each color on the placed tile is checked on its own, so one move can complete several
       // lines.
-      foreach (var color in lastTile.Colors) {
+      foreach (var color in lastTile.Colors.Distinct()) {
         if (color == 0) {
           continue;
         }
