@@ -106,6 +106,16 @@ namespace Tests.Home
 
             Persister("one key").SavePlayerData(manager);
             Assert.ThrowsAny<Exception>(() => Persister("another key").LoadPlayerData(manager));
+
+            // An entry past the database's end, from a longer earlier list, is dropped at the next
+            // save, so that save loads.
+            Persister("").SavePlayerData(manager);
+            var json = File.ReadAllText(file);
+            File.WriteAllText(file, json.Remove(json.LastIndexOf(']')) + ",{\"id\":\"ghost\"}]}");
+            var persister = Persister("");
+            Assert.Throws<Exception>(() => persister.LoadPlayerData(manager));
+            persister.SavePlayerData(manager);
+            Persister("").LoadPlayerData(manager);
         }
 
         [Fact]

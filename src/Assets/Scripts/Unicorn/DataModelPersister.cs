@@ -122,8 +122,8 @@ namespace Assets.Scripts.Unicorn
             _model.coins = unicorn.Status.Coins.Amount;
             _model.isAsleep = unicorn.Status.IsAsleep;
 
-            // The list is grown, never shrunk, and written by index, so entry i always mirrors
-            // database item i. Extra saved entries from a longer earlier list stay in the file.
+            // The list is grown or cut to the database's length and written by index, so entry i
+            // always mirrors database item i and no entry of a longer earlier list stays in the file.
             if (_model.items == null)
             {
                 _model.items = new List<UnicornModelItem>();
@@ -133,6 +133,7 @@ namespace Assets.Scripts.Unicorn
             {
                 _model.items.Add(new UnicornModelItem());
             }
+            _model.items.RemoveRange(unicorn.UnicornDatabase.Items.Length, _model.items.Count - unicorn.UnicornDatabase.Items.Length);
 
             for (var i = 0; i < unicorn.UnicornDatabase.Items.Length; i++)
             {
@@ -150,6 +151,7 @@ namespace Assets.Scripts.Unicorn
             {
                 _model.apparels.Add(new UnicornModelApparel());
             }
+            _model.apparels.RemoveRange(unicorn.UnicornDatabase.Apparels.Length, _model.apparels.Count - unicorn.UnicornDatabase.Apparels.Length);
             
             for (var i = 0; i < unicorn.UnicornDatabase.Apparels.Length; i++)
             {
