@@ -8,17 +8,18 @@ using static Player.Build;
 namespace Player.Scenes
 {
     /// <summary>
-    /// The CakeStack scene, in world units: the cake's first layer on the plate and the second one
-    /// sliding above it; a click stops the sliding layer and the next one starts above, with the
-    /// camera following. Cut-off pieces come from the spawner and fall.
+    /// The CakeStack scene, in world units: the cake's first layer on the plate, which stands on the
+    /// ground at y 0, and the second one sliding above it; a click stops the sliding layer and the
+    /// next one starts above, with the camera following. Cut-off pieces come from the spawner and
+    /// fall to the ground, where they go back to it.
     /// </summary>
     public static class CakeStackScene
     {
-        public const float LayerWidth = 2f, LayerHeight = 0.5f, BaseY = -2f;
+        public const float LayerWidth = 2f, LayerHeight = 0.5f, BaseY = LayerHeight / 2;
 
         public static void Build(GameAssets assets)
         {
-            var camera = Camera();
+            var camera = Camera(0, BaseY + 2);
             EventSystem();
             Audio();
 

@@ -44,7 +44,7 @@ namespace Tests.Minigames
 
             Assert.True(Assets.CakeStackScore.Score >= 3);
             Assert.Equal(Assets.CakeStackScore.Score.ToString(), Home.Home.Text("Score"));
-            Assert.True(Camera.main.transform.position.y > 1);
+            Assert.True(Camera.main.transform.position.y > Player.Scenes.CakeStackScene.BaseY + 3);
             Assert.Null(Host.Find("Content"));
         }
 
@@ -75,6 +75,10 @@ namespace Tests.Minigames
             var piece = Assert.Single(Pieces);
             Assert.True(offset < 0 ? piece.transform.position.x < Min(below) : piece.transform.position.x > Max(below));
             Assert.Equal(1.5f, Host.Find("Layer1(Clone)").GetComponent<SpriteRenderer>().size.x, 3);
+
+            // It falls to the ground and goes back to the spawner.
+            Host.Wait(1);
+            Assert.Empty(Pieces);
         }
 
         [Fact]

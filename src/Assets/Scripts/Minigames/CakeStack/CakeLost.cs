@@ -19,7 +19,7 @@ namespace Assets.Scripts.Minigames.CakeStack
 
 		void FixedUpdate()
 		{
-			if (transform.position.y == 0)
+			if (transform.position.y <= 0)
 			{
 				Dispose();
 			}
