@@ -1,7 +1,8 @@
 // Stand-in for the Google Mobile Ads plug-in (an ad service, not rebuilt): an ad loads at once and
 // raises its loaded event; a rewarded ad shown plays for two seconds of real time, then raises the
-// reward; an interstitial shown raises closed and is counted for the host to show. A test's own
-// call (FailLoads) makes loads fail. Not the vendor's code.
+// reward and closed; an interstitial shown raises closed and is counted for the host to show. A
+// test's own calls make loads fail (FailLoads) or close the playing rewarded ad before its reward
+// (CloseRewardedAd). Not the vendor's code.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -18,7 +19,11 @@ namespace GoogleMobileAds.Api
         {
             FailLoads = false;
             InterstitialsShown = 0;
+            RewardedAd.Playing = null;
         }
+
+        /// <summary>Stand-in switch for tests: the user closes the playing rewarded ad early.</summary>
+        public static void CloseRewardedAd() => RewardedAd.Playing?.Close();
 
         public static void Initialize(string appId) { }
     }
@@ -79,6 +84,9 @@ namespace GoogleMobileAds.Api
         public event EventHandler<AdErrorEventArgs> OnAdFailedToLoad;
         public event EventHandler<AdErrorEventArgs> OnAdFailedToShow;
         public event EventHandler<Reward> OnUserEarnedReward;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        internal static RewardedAd Playing;
 
         public bool IsLoaded() => _loaded;
 
@@ -97,7 +105,19 @@ namespace GoogleMobileAds.Api
                 return;
             }
             _loaded = false;
-            UnityEngine.Host.After(2f, () => OnUserEarnedReward?.Invoke(this, new Reward()));
+            Playing = this;
+            UnityEngine.Host.After(2f, () =>
+            {
+                if (Playing != this) return;
+                OnUserEarnedReward?.Invoke(this, new Reward());
+                Close();
+            });
+        }
+
+        internal void Close()
+        {
+            Playing = null;
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -64,6 +64,22 @@ namespace Tests.Home
             Assert.Equal(100, coins.Amount);
         }
 
+        [Fact]
+        public void A_video_closed_before_its_reward_gives_nothing_and_the_next_one_loads()
+        {
+            var coins = Home.Start().Status.Coins;
+            Assert.True(Host.Press("GiftButton"));
+            Host.Frame(Host.FrameTime);
+            Assert.True(Host.Press("PlayVideo"));
+
+            MobileAds.CloseRewardedAd();
+            Host.Wait(2.5f);
+
+            Assert.Null(Host.Find("Gift"));
+            Assert.Equal(100, coins.Amount);
+            Assert.True(AdManager.Instance.RewardedVideoLoaded);
+        }
+
         [Theory]
         [InlineData(69, 125, 1)]
         [InlineData(70, 100, 3)]

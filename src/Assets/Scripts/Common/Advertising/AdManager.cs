@@ -101,6 +101,7 @@ namespace Assets.Scripts.Common.Advertising
             if (_interstitialAd != null && !_interstitialAd.IsLoaded())
             {
                 _interstitialAd.Destroy();
+                _interstitialAd.OnAdLoaded -= OnInterstitialLoaded;
                 _interstitialAd.OnAdFailedToLoad -= OnInterstitialFailedLoad;
                 _interstitialAd.OnAdClosed -= OnInterstitialClosed;
                 LoadInterstitialAd();
@@ -141,6 +142,7 @@ namespace Assets.Scripts.Common.Advertising
             _rewardedAd.OnUserEarnedReward += OnReward;
             _rewardedAd.OnAdFailedToLoad += OnRewardedFailedLoad;
             _rewardedAd.OnAdFailedToShow += OnRewardedFailedToShow;
+            _rewardedAd.OnAdClosed += OnRewardedClosed;
 
             _rewardedAd.LoadAd(request.Build());
         }
@@ -151,6 +153,7 @@ namespace Assets.Scripts.Common.Advertising
             _rewardedAd.OnUserEarnedReward -= OnReward;
             _rewardedAd.OnAdFailedToLoad -= OnRewardedFailedLoad;
             _rewardedAd.OnAdFailedToShow -= OnRewardedFailedToShow;
+            _rewardedAd.OnAdClosed -= OnRewardedClosed;
         }
 
         private void OnRewardedLoaded(object sender, EventArgs args)
@@ -165,6 +168,16 @@ namespace Assets.Scripts.Common.Advertising
         private void OnReward(object sender, Reward args)
         {
             _success();
+            DestroyRewardedAd();
+            LoadRewardedVideo();
+        }
+
+        /// <summary>
+        /// Closed before the reward, an ad is replaced as after a reward; after a reward its
+        /// handlers are already removed.
+        /// </summary>
+        private void OnRewardedClosed(object sender, EventArgs args)
+        {
             DestroyRewardedAd();
             LoadRewardedVideo();
         }
@@ -203,11 +216,12 @@ namespace Assets.Scripts.Common.Advertising
 
         private void OnInterstitialFailedLoad(object sender, AdFailedToLoadEventArgs args)
         {
-            // Allows up to four retries, each after a fixed delay of _reloadTimeInSeconds.
+            // Allows up to four retries, each after a fixed delay of _reloadTimeInSeconds; the
+            // failed ad is destroyed and unhooked before the new one loads.
             if (_interstitialLoadRetry <= 3)
             {
                 ++_interstitialLoadRetry;
-                Invoke(nameof(LoadInterstitialAd), _reloadTimeInSeconds);
+                Invoke(nameof(EnsureInterstitialAd), _reloadTimeInSeconds);
             }
         }
 
@@ -215,6 +229,7 @@ namespace Assets.Scripts.Common.Advertising
         {
             // An interstitial shows once, so closing it destroys it and loads a replacement.
             _interstitialAd.Destroy();
+            _interstitialAd.OnAdLoaded -= OnInterstitialLoaded;
             _interstitialAd.OnAdFailedToLoad -= OnInterstitialFailedLoad;
             _interstitialAd.OnAdClosed -= OnInterstitialClosed;
             LoadInterstitialAd();
