@@ -119,6 +119,17 @@ namespace Tests.Home
         }
 
         [Fact]
+        public void A_label_hidden_while_the_language_changes_shows_the_new_one_when_shown_again()
+        {
+            var manager = Home.Start();
+            var title = Host.Find("Title");
+            title.SetActive(false);
+            manager.LanguageOptions.ChangeLanguage(Player.Game.Assets.Spanish);
+            title.SetActive(true);
+            Assert.Equal("Cocina", title.GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
         public void A_button_sound_plays_once_per_cooldown()
         {
             Home.Start();

@@ -14,9 +14,14 @@ namespace Assets.Scripts.Utils.Localization
         public abstract void SetText(string text);
 
 
+        /// <summary>
+        /// Redraws too, so a text whose object was inactive while the language changed shows the
+        /// new language again.
+        /// </summary>
         private void OnEnable()
         {
             LanguageOptions.OnChange += UpdateContent;
+            UpdateContent();
         }
         private void OnDisable()
         {
@@ -36,8 +41,8 @@ namespace Assets.Scripts.Utils.Localization
 
         void Start()
         {
-            // The first draw happens in Start. By then the subclass Awake has cached its text
-            // component.
+            // Drawn again in Start, once every Awake has run, so the language chosen at boot is
+            // shown.
             UpdateContent();
         }
     }
