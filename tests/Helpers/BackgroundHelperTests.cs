@@ -27,6 +27,19 @@ namespace Tests.Helpers
             Host.Frame(Host.FrameTime);
             Assert.InRange(background.position.y, 0, 1);
 
+            // One placed above zero keeps its height until the camera rises.
+            var high = new GameObject("High").AddComponent<CircularBackgroundCamera>();
+            high.MainCamera = Camera.main;
+            high.Speed = 1;
+            high.TopLimit = 100;
+            high.ParallaxAmount = 0.5f;
+            high.transform.position = new Vector3(0, 2, 0);
+            Host.Frame(Host.FrameTime);
+            Assert.Equal(2, high.transform.position.y, 3);
+            camera.position += new Vector3(0, 1, 0);
+            Host.Frame(Host.FrameTime);
+            Assert.Equal(2.5f, high.transform.position.y, 3);
+
             Scene.Start("FruitCatcher");
             var hills = Host.Find("Hills").transform;
             Host.Click(new Vector2(2, 0), true);

@@ -22,8 +22,8 @@ namespace Assets.Scripts.Minigames.Common
         void LateUpdate()
         {
             // Speed is used as a Lerp fraction. 0 never moves and 1 snaps each frame. The target Y
-            // is the camera's rise times ParallaxAmount.
-            this.transform.position = Vector3.Lerp(this.transform.position, new Vector3(this.transform.position.x, (MainCamera.transform.position.y - _heightDiff) * ParallaxAmount,
+            // is the start height plus the camera's rise times ParallaxAmount.
+            this.transform.position = Vector3.Lerp(this.transform.position, new Vector3(this.transform.position.x, _initialPosition.y + (MainCamera.transform.position.y - _heightDiff - _initialPosition.y) * ParallaxAmount,
                         this.transform.position.z), Speed);
             
             // Past TopLimit the background wraps to its start, and the gap is measured again from
