@@ -6,7 +6,7 @@ namespace Assets.Scripts.Utils.Variables
     /// Asset menu entry under Variables/Float; all behaviour comes from the base Variable.
     /// </summary>
     [CreateAssetMenu(menuName = "Variables/Float")]
-    public class FloatVariable : Variable<string>
+    public class FloatVariable : Variable<float>
     {
 
     }
