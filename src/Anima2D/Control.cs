@@ -12,11 +12,10 @@ namespace Anima2D
         {
             get
             {
-                // Reads the cache directly, so the colour stays white until bone has been
-                // resolved.
-                if (m_CachedBone)
+                // Resolves the bone through its property, so the colour follows the current bone.
+                if (bone)
                 {
-                    Color c = m_CachedBone.color;
+                    Color c = bone.color;
                     c.a = 1f;
                     return c;
                 }

@@ -73,8 +73,13 @@ namespace Assets.Scripts.Home
             }
         }
 
+        /// <summary>
+        /// A move asked for during another one replaces it, from where the content is now.
+        /// </summary>
         void CheckAndMoveTo(int snapTo)
         {
+            StopAllCoroutines();
+            _snapPositionIndex = snapTo;
             StartCoroutine(MoveContentTo(snapTo));
         }
 

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Home
         {
             Vector3 mousePoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-            Vector2 destination = new Vector3(mousePoint.x, mousePoint.y, transform.position.z);
+            Vector3 destination = new Vector3(mousePoint.x, mousePoint.y, transform.position.z);
             // Emission is rate limited by the cooldown, so holding still and moving emit the same
             // amount.
             if (_overUnicorn && CleanOffCooldown())

@@ -40,6 +40,7 @@ namespace Assets.Scripts.Unicorn
 
 			if(Quantity < 0)
 			{
+				Quantity -= quantity;
 				throw new Exception();
 			}
 

@@ -91,6 +91,8 @@ namespace Assets.Scripts.Unicorn
             private int _randomMax;
 
             private bool _active = false;
+            private MonoBehaviour _mono;
+            private Coroutine _coroutine;
 
             public IEnumerator RandomAnimationCoroutine(Animator animator)
             {
@@ -114,16 +116,19 @@ namespace Assets.Scripts.Unicorn
                 if (!_active)
                 {
                     _active = true;
-                    mono.StartCoroutine(RandomAnimationCoroutine(animator));
+                    _mono = mono;
+                    _coroutine = mono.StartCoroutine(RandomAnimationCoroutine(animator));
                 }
             }
 
             /// <summary>
-            /// Only clears the flag; the running coroutine exits after its current wait ends.
+            /// Clears the flag and stops the running coroutine, so a Start during its wait does not
+            /// leave two running.
             /// </summary>
             public void Stop()
             {
                 _active = false;
+                if (_coroutine != null) _mono.StopCoroutine(_coroutine);
             }
         }    
     }

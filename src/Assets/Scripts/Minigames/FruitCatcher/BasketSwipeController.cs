@@ -21,8 +21,7 @@ namespace Assets.Scripts.Minigames.FruitCatcher
 
         private void Start()
         {
-            // The spawn position is the reference point. Touch X is measured from it, and Y stays
-            // fixed at its height.
+            // The spawn position is the reference point: Y stays fixed at its height.
             _initialPosition = transform.position;
             _position = (Vector2)transform.position;
 
@@ -71,9 +70,8 @@ namespace Assets.Scripts.Minigames.FruitCatcher
                     var touchPosition = touch.position;
                     _touchOrigin = touch.position;
 
-                    // The offset from the initial X is clamped, not the absolute X. With initial X
-                    // at 0 the range is the visible screen width.
-                    var x2 = Camera.main.ScreenToWorldPoint(touchPosition).x - _initialPosition.x;
+                    // The touch X is clamped to the visible screen width.
+                    var x2 = Camera.main.ScreenToWorldPoint(touchPosition).x;
                     x2 = Mathf.Clamp(x2, _minX, _maxX);
 
                     _position = new Vector2(x2, _initialPosition.y);

@@ -71,7 +71,7 @@ namespace Assets.Scripts.Minigames.TetrisTower
                 if (myTouch.phase == TouchPhase.Began) {
                     _touchOrigin = myTouch.position;
                 } 
-                else if (_touchOrigin != myTouch.position || myTouch.phase == TouchPhase.Ended) // Touch is ending or is in a different position than origin
+                else if (_touchOrigin != myTouch.position || myTouch.phase == TouchPhase.Ended || myTouch.phase == TouchPhase.Canceled) // Touch is ending or is in a different position than origin
                 {
                     Vector2 touchEnd = myTouch.position;
 
@@ -106,8 +106,9 @@ namespace Assets.Scripts.Minigames.TetrisTower
                         }
                     }
 
-                    // Lifting the finger clears the move lock and restores normal fall speed.
-                    if (myTouch.phase == TouchPhase.Ended)
+                    // Lifting the finger, or the system cancelling the touch, clears the move lock
+                    // and restores normal fall speed.
+                    if (myTouch.phase == TouchPhase.Ended || myTouch.phase == TouchPhase.Canceled)
                     {
                         _isMoving = false;
                         _tetrisPiece.SetNormalFallSpeed();

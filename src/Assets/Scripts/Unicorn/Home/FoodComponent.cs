@@ -126,7 +126,7 @@ namespace Assets.Scripts.Unicorn.Home
         {
             if (++_currentIndex == _inventory.Items.Length)
             {
-                _currentIndex = _inventory.Items.Length;
+                _currentIndex = _inventory.Items.Length - 1;
                 return;
             }
 
@@ -147,7 +147,7 @@ namespace Assets.Scripts.Unicorn.Home
         public void OnDrag(PointerEventData eventData)
         {
             Vector3 mousePoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Vector2 destination = new Vector3(mousePoint.x, mousePoint.y, transform.position.z);
+            Vector3 destination = new Vector3(mousePoint.x, mousePoint.y, transform.position.z);
             transform.position = destination;
         }
 
