@@ -77,7 +77,7 @@ namespace UnityEngine
         public static T Set<T>(this T target, string field, object value)
         {
             var f = FindField(target.GetType(), field) ?? throw new ArgumentException($"{target.GetType().Name} has no field {field}");
-            if (!SerializedFields(f.DeclaringType).Contains(f)) throw new ArgumentException($"{target.GetType().Name}.{field} is not serialized");
+            if (!IsSerialized(f)) throw new ArgumentException($"{target.GetType().Name}.{field} is not serialized");
             f.SetValue(target, value);
             return target;
         }
@@ -135,11 +135,13 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(InstanceMembers))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
-                    if (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) yield return f;
+                    if (IsSerialized(f)) yield return f;
                 }
             }
         }
+
+        private static bool IsSerialized(FieldInfo f) =>
+            !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 
         private static bool IsSerializableClass(Type t) =>
             t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
